@@ -1,0 +1,136 @@
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media.Animation;
+
+namespace PCConfigUtilityView.UserControls
+{
+    /// <summary>
+    /// Interaction logic for EnableDisableControl.xaml
+    /// </summary>
+    public partial class EnableDisableControl : UserControl
+    {
+       /// <summary>
+       /// Static, so each new control instance overwrites these. The property-changed callback then
+       /// starts the storyboards of the last control created.
+       /// </summary>
+       private static Storyboard _sb1;
+       private static Storyboard _sb2;
+       public static readonly DependencyProperty IsMediaEnabledProperty;
+
+       //Routed Event
+       public static readonly RoutedEvent EnablingEvent;
+
+        #region Constructor
+
+
+        static EnableDisableControl()
+        {
+            // Register the routed event
+            EnablingEvent = EventManager.RegisterRoutedEvent(
+                "EnabledOrDisabled", RoutingStrategy.Bubble,
+                typeof(RoutedEventHandler), typeof(EnableDisableControl));
+
+            // Default is false, so OnClick2 (the Disabled display) matches the initial XAML state.
+            // The callback fires only when the value actually changes.
+            IsMediaEnabledProperty = DependencyProperty.Register("IsMediaEnabled",
+                typeof(bool), typeof(EnableDisableControl), new FrameworkPropertyMetadata
+                    ((bool)false, new PropertyChangedCallback(OnEnableDisablePropertyChanged)));
+            
+                       
+        }
+
+        public EnableDisableControl()
+        {
+            this.InitializeComponent();
+
+            // Must run after InitializeComponent, because the storyboards live in this control's
+            // resources.
+            _sb1 = this.FindResource("OnClick1") as Storyboard;
+            _sb2 = this.FindResource("OnClick2") as Storyboard;
+        }
+
+        #endregion Constructor
+
+        #region Public Properties
+
+        /// <summary>
+        /// Indicates whether the control is in the enabled state.
+        /// </summary>
+        public bool IsMediaEnabled
+        { 
+            get
+            {
+                return (bool)GetValue(IsMediaEnabledProperty);
+            }
+            set
+            {
+                SetValue(IsMediaEnabledProperty, value);
+            }
+        }
+
+        #endregion Public Properties
+
+        #region Event Handler
+
+        // Provide CLR accessors for the event
+        public event RoutedEventHandler EnabledOrDisabled
+        {
+            add { AddHandler(EnablingEvent, value); }
+            remove { RemoveHandler(EnablingEvent, value); }
+        }
+
+        #endregion Event Handler
+
+        #region Private Event Handlers
+
+        private void button_Click(object sender, RoutedEventArgs e)
+        {
+            // Only raises the routed event. The IsMediaEnabled value is left to whoever handles
+            // EnabledOrDisabled; the XAML triggers switch the visuals on the click.
+            RaiseEnableDisableChangedEvent();
+        }
+
+        #endregion Private Event Handlers
+
+
+        #region Public Method
+
+        public void RaiseEnableDisableChangedEvent()
+        {
+            // The event bubbles, so a parent can handle toggles from many controls with one
+            // handler and tell them apart by OriginalSource.
+            RoutedEventArgs newEventArgs = new RoutedEventArgs(EnablingEvent);
+            RaiseEvent(newEventArgs);
+        }
+
+        #endregion Public Method
+
+        #region Private Methods
+
+        /// <summary>
+        /// This method will capture the change either from enabled to disabled or disabled to enabled.
+        /// It will trigger appropriate storyboard for animations.
+        /// </summary>
+        /// <param name="obj"></param>
+        /// <param name="e"></param>
+        private static void OnEnableDisablePropertyChanged(DependencyObject obj,
+            DependencyPropertyChangedEventArgs e)
+        {
+            // A bool dependency property never yields a null NewValue, so in practice only the
+            // type check filters anything here.
+            if (obj is EnableDisableControl && e.NewValue != null)
+            {
+                if((bool)e.NewValue)
+                    _sb1.Begin();
+                else
+                    _sb2.Begin();
+
+            }
+        }
+
+        #endregion Private Methods
+
+
+    }
+}
