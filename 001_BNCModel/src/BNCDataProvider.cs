@@ -37,6 +37,10 @@ namespace BNCModel
         public static bool IsBNCBTEnabled;
         public static bool IsBNCCableConnected;
         public static bool IsWiFiDirectEnabled;
+        public static bool IsPCEthernetEnabled;
+        public static bool IsPCWiFiEnabled;
+        public static bool IsPCWiFiDirectEnabled;
+        public static bool IsPCBTEnabled;
 
         #endregion Card details
 
@@ -133,14 +137,19 @@ namespace BNCModel
         public ProgressProcessModel ProgressProcessModel { get; set; }
 
         /// <summary>
-        /// Starts the workflow named by ProgressProcessModel.CurrentWF on the worker.
+        /// Starts the workflow named by ProgressProcessModel.CurrentWF on the worker, with the
+        /// workflow's model as the worker's argument. Hands back the starting progress text and
+        /// the number of steps.
         /// </summary>
         public void StartProcess(BackgroundWorker worker, out string output, out int progressValue)
         {
-            // Written by the workflow issue.
+            // A new run starts clear of the last run's error and connection status.
+            IsErrorOccured = false;
+            Errorcode = 0;
+            ProgressProcessModel.CurrentStatus = null;
             this.ProgressProcessModel = new ProgressProcessModel();
-            output = string.Empty;
             progressValue = this.ProgressProcessModel.ProgressValue;
+            output = string.Format(Utilities.Constants.InProgressOf, 0, progressValue);
             worker.RunWorkerAsync(this.ProgressProcessModel);
         }
     }

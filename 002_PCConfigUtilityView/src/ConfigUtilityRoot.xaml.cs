@@ -16,7 +16,7 @@ namespace PCConfigUtilityView
     {
         public ConfigUtilityRootViewModel ConfigUtilityRootViewModel;
 
-        public BNCMessageBox BNCMessageBox;
+        public GARNOTIXMessageBox GARNOTIXMessageBox;
 
         private CultureInfo _culture;
 
@@ -78,9 +78,9 @@ namespace PCConfigUtilityView
                 // When message1 is set, message and message2 are resource keys and message1 is
                 // inserted as literal text between their strings.
                 message = AppResource.ResourceManager.GetString(message, _culture) + " " + message1 + " " + AppResource.ResourceManager.GetString(message2, _culture); ;
-                return BNCMessageBox.ShowBNCMessage(message, imageType, buttonsType, needToClose, this);
+                return GARNOTIXMessageBox.ShowGARNOTIXMessage(message, imageType, buttonsType, needToClose, this);
             }
-            return BNCMessageBox.ShowBNCMessage(AppResource.ResourceManager.GetString(message, _culture), imageType, buttonsType, needToClose, this);
+            return GARNOTIXMessageBox.ShowGARNOTIXMessage(AppResource.ResourceManager.GetString(message, _culture), imageType, buttonsType, needToClose, this);
         }
 
         private void View_SizeChanged(object sender, SizeChangedEventArgs e)

@@ -516,12 +516,12 @@ namespace PCConfigUtilityViewModel
                     _worker = new BackgroundWorker { WorkerReportsProgress = true, WorkerSupportsCancellation = true };
                     _worker.DoWork += WorkerDoWork;
                     _worker.RunWorkerCompleted += WorkerRunWorkerCompleted;
+                    ProgressProcessModel.CurrentWF = "PCConfigBlueToothWF";
                     // The provider's model is reset before StartProcess; the model read back on
                     // the next line is the one left after this call.
                     BNCModelInitialization.BncDataProvider.ProgressProcessModel = null;
                     BNCModelInitialization.BncDataProvider.StartProcess(_worker, out _output, out _progressValue);
                     ProgressProcessModel = BNCModelInitialization.BncDataProvider.ProgressProcessModel;
-                    ProgressProcessModel.CurrentWF = "PCConfigBlueToothWF";
                 }
                 else
                 {

@@ -7,7 +7,8 @@ namespace PCConfigUtilityViewModel
     {
         Information = 0,
         Error = 1,
-        Success = 2
+        Success = 2,
+        Alert = 3
     }
 
     /// <summary>

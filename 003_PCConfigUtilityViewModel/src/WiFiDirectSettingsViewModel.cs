@@ -52,12 +52,12 @@ namespace PCConfigUtilityViewModel
                     _worker = new BackgroundWorker { WorkerReportsProgress = true, WorkerSupportsCancellation = true };
                     _worker.DoWork += WorkerDoWork;
                     _worker.RunWorkerCompleted += WorkerRunWorkerCompleted;
+                    ProgressProcessModel.CurrentWF = "PCConfigWiFiDirectWF";
                     // Cleared before StartProcess so the model read back afterwards is not one
                     // left from an earlier run.
                     BNCModelInitialization.BncDataProvider.ProgressProcessModel = null;
                     BNCModelInitialization.BncDataProvider.StartProcess(_worker, out _output, out _progressValue);
                     ProgressProcessModel = BNCModelInitialization.BncDataProvider.ProgressProcessModel;
-                    ProgressProcessModel.CurrentWF = "PCConfigWiFiDirectWF";
                 }
                 else
                 {
@@ -251,7 +251,7 @@ namespace PCConfigUtilityViewModel
                 }
                 else if (!string.IsNullOrEmpty(_bncSerialNumber) && !alphaRegex.IsMatch(_bncSerialNumber))
                 {
-                    BNCDataProvider.PCBluetoothName = null;
+                    BNCDataProvider.PCWiFiDirectSSID = null;
                     ErrorLabelVisibility = Visibility.Visible;
                 }
                 else if (string.IsNullOrEmpty(value))

@@ -1435,12 +1435,12 @@ namespace PCConfigUtilityViewModel
 
                 _workerConnect.DoWork += WorkerDoWork;
                 _workerConnect.RunWorkerCompleted += WorkerRunWorkerConnectCompleted;
+                ProgressProcessModel.CurrentWF = "PCConfigConnectWiFiWF";
                 BNCModelInitialization.BncDataProvider.ProgressProcessModel = null;
                 BNCModelInitialization.BncDataProvider.StartProcess(_workerConnect, out _output, out _progressValue);
                 // Assigned after StartProcess; WorkerDoWork and CheckForError read CurrentStatus
                 // from this field.
                 ProgressProcessModel = BNCModelInitialization.BncDataProvider.ProgressProcessModel;
-                ProgressProcessModel.CurrentWF = "PCConfigConnectWiFiWF";
                 
             }
             catch (Exception comException)
@@ -1538,10 +1538,10 @@ namespace PCConfigUtilityViewModel
 
                     _worker.DoWork += WorkerDoWork;
                     _worker.RunWorkerCompleted += WorkerRunWorkerCompleted;
+                    ProgressProcessModel.CurrentWF = "PCConfigWiFiSettingsWF";
                     BNCModelInitialization.BncDataProvider.ProgressProcessModel = null; 
                     BNCModelInitialization.BncDataProvider.StartProcess(_worker, out _output, out _progressValue);
                     ProgressProcessModel = BNCModelInitialization.BncDataProvider.ProgressProcessModel;
-                    ProgressProcessModel.CurrentWF = "PCConfigWiFiSettingsWF";
                     // Runs after the scan has started. It turns off Connect and Other and clears
                     // the connected row until the results arrive.
                     LoadAllControlsInDefaultMode();

@@ -37,5 +37,10 @@ namespace BNCModel.Utilities
         public bool IsBonjourInstalled { get; set; }
         public Version InstalledBonjourVersion { get; set; }
         public Version CurrentBonjourVersion { get; set; }
+
+        // Simulator mode: the PC's printers (Win32_Printer property names and values) and its
+        // network (PCIPAddress, PCSubnetMask, BonjourSetupVersion).
+        public List<Dictionary<string, string>> SimulatedPrinters { get; set; }
+        public Dictionary<string, string> SimulatedNetwork { get; set; }
     }
 }

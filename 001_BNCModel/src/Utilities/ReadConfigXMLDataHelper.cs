@@ -52,6 +52,13 @@ namespace BNCModel.Utilities
                 globalSettingsProvider.EAPPEAPTLSList = fieldsOfType["EAP-PEAP-TLS"];
                 globalSettingsProvider.EAPFASTPACList = fieldsOfType["EAP-FAST-PAC"];
                 globalSettingsProvider.EAPFASTTLSList = fieldsOfType["EAP-FAST-TLS"];
+                globalSettingsProvider.SimulatedPrinters = new List<Dictionary<string, string>>();
+                foreach (XmlElement printer in root["SimulatedPrinters"].ChildNodes)
+                {
+                    globalSettingsProvider.SimulatedPrinters.Add(ReadAttributes(printer));
+                }
+
+                globalSettingsProvider.SimulatedNetwork = ReadAttributes(root["SimulatedNetwork"]);
                 BNCLog.WriteLogMsg("Simulator mode = " + globalSettingsProvider.IsSimulatorModeOn);
             }
             catch (Exception ex)
@@ -60,6 +67,17 @@ namespace BNCModel.Utilities
             }
 
             return globalSettingsProvider;
+        }
+
+        private static Dictionary<string, string> ReadAttributes(XmlElement element)
+        {
+            var attributes = new Dictionary<string, string>();
+            foreach (XmlAttribute attribute in element.Attributes)
+            {
+                attributes.Add(attribute.Name, attribute.Value);
+            }
+
+            return attributes;
         }
 
         private static List<string> ReadList(XmlElement listElement)

@@ -83,7 +83,7 @@ namespace PCConfigUtilityView.Windows
             if (_firmwareUpgradeViewModel.ProgressPercentage != 0 && _firmwareUpgradeViewModel.ProgressPercentage != 100)
             {
                 //  Display PopUP Message stating popup close will cancel firmware upgradation
-                ConfigUtilityRootViewModel.ShowMessageBox("Message_FWUpgradeCancellation", ImageType.Warning, ButtonsType.YesNo, false, null, null);
+                ConfigUtilityRootViewModel.ShowMessageBox("Message_FWUpgradeCancellation", ImageType.Alert, ButtonsType.YesNo, false, null, null);
 
                 //  Cancel The Popup close if NO/Close Button has been Pressed
                 if (_firmwareUpgradeViewModel.ProgressPercentage != 100) e.Cancel = true;

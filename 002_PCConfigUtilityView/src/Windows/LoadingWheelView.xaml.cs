@@ -65,7 +65,7 @@ namespace PCConfigUtilityView.Windows
 
             // A null AppResource.Culture makes ResourceManager fall back to the current UI
             // culture.
-            BNCMessageBox.ShowBNCMessage(PCConfigUtilityView.Resources.AppResource.ResourceManager.GetString(message, _culture), imageType, buttonsType, true, null);
+            GARNOTIXMessageBox.ShowGARNOTIXMessage(PCConfigUtilityView.Resources.AppResource.ResourceManager.GetString(message, _culture), imageType, buttonsType, true, null);
             
         }
 

@@ -175,8 +175,8 @@ namespace PCConfigUtilityView.Windows
 
             switch (buttonsType)
             {
-                // OkCancel shows only the Cancel panel; no OK button is visible in this mode.
-                case ButtonsType.OkCancel:
+                // Cancel shows only the Cancel panel; no OK button is visible in this mode.
+                case ButtonsType.Cancel:
                     garnotixMessageBox.stkOKButton.Visibility = Visibility.Collapsed;
                     garnotixMessageBox.stkContinueCancelButton.Visibility = Visibility.Collapsed;
                     garnotixMessageBox.stkYesNoButton.Visibility = Visibility.Collapsed;

@@ -1,0 +1,336 @@
+namespace PCConfigUtilityViewModel
+{
+    using System;
+    using System.ComponentModel;
+    using System.Windows;
+    using System.Windows.Input;
+    using BNCModel;
+    using BNCModel.Utilities;
+    using IPAddressValue = System.Net.IPAddress;
+
+    /// <summary>
+    /// View model of the Network tab: DHCP or a static address, mask, gateway and DNS servers.
+    /// The values the root's Apply sends are kept in BNCDataProvider: IsPCDHCPEnabled and, for a
+    /// static address, BPSIpAddress, BNCSubnetMask, BNCGateway and the two DNS servers.
+    /// </summary>
+    public class NetworkSettingsViewModel : INotifyPropertyChanged
+    {
+        #region Private Fields
+
+        /// <summary>
+        /// The root view model
+        /// </summary>
+        private readonly ConfigUtilityRootViewModel _configUtilityRootViewModel;
+
+        /// <summary>
+        /// Runs the read in the background
+        /// </summary>
+        private BackgroundWorker _worker;
+
+        /// <summary>
+        /// Output of StartProcess
+        /// </summary>
+        private string _output;
+
+        /// <summary>
+        /// Overwritten by the out value of StartProcess.
+        /// </summary>
+        private int _progressValue = 100;
+
+        private bool _dhcpChecked;
+        private bool _networkSettingsEnabled;
+        private string _ipAddress;
+        private string _subnetMask;
+        private string _defaultGateway;
+        private string _primaryDNS;
+        private string _secondaryDNS;
+
+        #endregion Private Fields
+
+        #region Public Events
+
+        /// <summary>
+        /// Event Handler to trigger the UI to change when property changed
+        /// </summary>
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        #endregion Public Events
+
+        #region Public Constructor
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="NetworkSettingsViewModel"/> class.
+        /// </summary>
+        /// <param name="configUtilityRootViewModel">the root view model</param>
+        public NetworkSettingsViewModel(ConfigUtilityRootViewModel configUtilityRootViewModel)
+        {
+            _configUtilityRootViewModel = configUtilityRootViewModel;
+        }
+
+        #endregion Public Constructor
+
+        #region Public Properties
+
+        /// <summary>
+        /// Gets or sets NetworkSettingsEnabled; false while neither Ethernet nor Wi-Fi is enabled
+        /// </summary>
+        public bool NetworkSettingsEnabled
+        {
+            get { return _networkSettingsEnabled; }
+            set { _networkSettingsEnabled = value; NotifyPropertyChanged("NetworkSettingsEnabled"); }
+        }
+
+        /// <summary>
+        /// Gets or sets DHCPChecked (the DHCP choice)
+        /// </summary>
+        public bool DHCPChecked
+        {
+            get
+            {
+                return _dhcpChecked;
+            }
+
+            set
+            {
+                _dhcpChecked = value;
+                NotifyPropertyChanged("DHCPChecked");
+                NotifyPropertyChanged("StaticChecked");
+                ValidateToEnableApply();
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets StaticChecked (the static address choice)
+        /// </summary>
+        public bool StaticChecked
+        {
+            get { return !DHCPChecked; }
+            set { DHCPChecked = !value; }
+        }
+
+        public string IPAddress
+        {
+            get { return _ipAddress; }
+            set { _ipAddress = value; NotifyPropertyChanged("IPAddress"); ValidateToEnableApply(); }
+        }
+
+        public string SubnetMask
+        {
+            get { return _subnetMask; }
+            set { _subnetMask = value; NotifyPropertyChanged("SubnetMask"); ValidateToEnableApply(); }
+        }
+
+        public string DefaultGateway
+        {
+            get { return _defaultGateway; }
+            set { _defaultGateway = value; NotifyPropertyChanged("DefaultGateway"); ValidateToEnableApply(); }
+        }
+
+        public string PrimaryDNS
+        {
+            get { return _primaryDNS; }
+            set { _primaryDNS = value; NotifyPropertyChanged("PrimaryDNS"); ValidateToEnableApply(); }
+        }
+
+        public string SecondaryDNS
+        {
+            get { return _secondaryDNS; }
+            set { _secondaryDNS = value; NotifyPropertyChanged("SecondaryDNS"); ValidateToEnableApply(); }
+        }
+
+        #endregion Public Properties
+
+        #region Public Method
+
+        /// <summary>
+        /// Reads the card's address settings; runs on every selection of the tab
+        /// </summary>
+        public void OnClickRefresh()
+        {
+            try
+            {
+                if (BNCDataProvider.IsBNCEthernetEnabled || BNCDataProvider.IsBNCWiFiEnabled)
+                {
+                    NetworkSettingsEnabled = true;
+                    Mouse.OverrideCursor = Cursors.Wait;
+                    _configUtilityRootViewModel.ProcessWheelText = "Loading_Cont";
+                    _configUtilityRootViewModel.MakeProcessAnimationVisible(Visibility.Visible);
+                    _worker = new BackgroundWorker { WorkerReportsProgress = true, WorkerSupportsCancellation = true };
+                    _worker.DoWork += WorkerDoWork;
+                    _worker.RunWorkerCompleted += WorkerRunWorkerCompleted;
+                    ProgressProcessModel.CurrentWF = "PCConfigNetworkSettingsWF";
+                    BNCModelInitialization.BncDataProvider.ProgressProcessModel = null;
+                    BNCModelInitialization.BncDataProvider.StartProcess(_worker, out _output, out _progressValue);
+                }
+                else
+                {
+                    NetworkSettingsEnabled = false;
+                    _configUtilityRootViewModel.EnableDisableButtons(false);
+                    _configUtilityRootViewModel.IsNetworkSettingsDataChanged = false;
+                }
+            }
+            catch (Exception ex)
+            {
+                BNCLog.WriteErrorLog(ex);
+            }
+        }
+
+        #endregion Public Method
+
+        #region Private Method
+
+        /// <summary>
+        /// Perform a background operation.
+        /// </summary>
+        /// <param name="sender">where the call came from</param>
+        /// <param name="e">DoWorkEventArgs Arguments</param>
+        private void WorkerDoWork(object sender, DoWorkEventArgs e)
+        {
+            try
+            {
+                var worker = (BackgroundWorker)sender;
+                var progressProcessModel = (ProgressProcessModel)e.Argument;
+                var result = 0;
+                foreach (var i in progressProcessModel)
+                {
+                    if (worker.CancellationPending || BNCDataProvider.IsErrorOccured)
+                    {
+                        e.Cancel = true;
+                        result = i;
+                        break;
+                    }
+
+                    if (worker.WorkerReportsProgress)
+                    {
+                        var percentageComplete = (int)((float)i / (float)progressProcessModel.ProgressValue * 100);
+                        worker.ReportProgress(percentageComplete, string.Format(Constants.InProgressOf, i, progressProcessModel.ProgressValue));
+                    }
+
+                    result = i;
+                }
+
+                e.Result = result;
+            }
+            catch (Exception ex)
+            {
+                BNCLog.WriteErrorLog(ex);
+            }
+        }
+
+        /// <summary>
+        /// This event handler deals with the results of the background operation.
+        /// </summary>
+        /// <param name="sender">where the call came from</param>
+        /// <param name="e">RunWorkerCompletedEventArgs Arguments</param>
+        private void WorkerRunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        {
+            try
+            {
+                Mouse.OverrideCursor = Cursors.Arrow;
+                _configUtilityRootViewModel.MakeProcessAnimationVisible(Visibility.Collapsed);
+                if (BNCDataProvider.IsErrorOccured)
+                {
+                    NetworkSettingsEnabled = false;
+                    if (!_configUtilityRootViewModel.CheckForError())
+                    {
+                        _configUtilityRootViewModel.ShowMessageBox("Message_CinfigurationFailure", ImageType.Error, ButtonsType.OK);
+                    }
+                }
+                else
+                {
+                    // The addresses are read into locals first, because the setters below write
+                    // the provider's values again (or clear them for DHCP).
+                    var ipAddress = BNCDataProvider.BPSIpAddress;
+                    var subnetMask = BNCDataProvider.BNCSubnetMask;
+                    var gateway = BNCDataProvider.BNCGateway;
+                    var primaryDNS = BNCDataProvider.BPSPrimaryDNSServer;
+                    var secondaryDNS = BNCDataProvider.BPSSecondaryDNSServer;
+                    IPAddress = ipAddress == null ? string.Empty : ipAddress.ToString();
+                    SubnetMask = subnetMask == null ? string.Empty : subnetMask.ToString();
+                    DefaultGateway = gateway == null ? string.Empty : gateway.ToString();
+                    PrimaryDNS = primaryDNS == null ? string.Empty : primaryDNS.ToString();
+                    SecondaryDNS = secondaryDNS == null ? string.Empty : secondaryDNS.ToString();
+                    DHCPChecked = BNCDataProvider.IsBNCDHCPEnabled;
+                }
+
+                // Values just read are not a change.
+                _configUtilityRootViewModel.EnableDisableButtons(false);
+                _configUtilityRootViewModel.IsNetworkSettingsDataChanged = false;
+            }
+            catch (Exception ex)
+            {
+                BNCLog.WriteErrorLog(ex);
+            }
+        }
+
+        /// <summary>
+        /// Puts the form's values into BNCDataProvider and enables Apply when they can be sent:
+        /// DHCP, or a static address, mask and gateway, with each DNS server empty or valid.
+        /// </summary>
+        private void ValidateToEnableApply()
+        {
+            try
+            {
+                bool isValid;
+                if (DHCPChecked)
+                {
+                    // Clears the static fields and turns DHCP on.
+                    _configUtilityRootViewModel.FillDefaultValuesForIPFields();
+                    isValid = true;
+                }
+                else
+                {
+                    BNCDataProvider.IsPCDHCPEnabled = false;
+                    BNCDataProvider.BPSIpAddress = ParseIPAddress(IPAddress);
+                    BNCDataProvider.BNCSubnetMask = ParseIPAddress(SubnetMask);
+                    BNCDataProvider.BNCGateway = ParseIPAddress(DefaultGateway);
+                    BNCDataProvider.BPSPrimaryDNSServer = ParseIPAddress(PrimaryDNS);
+                    BNCDataProvider.BPSSecondaryDNSServer = ParseIPAddress(SecondaryDNS);
+                    isValid = BNCDataProvider.BPSIpAddress != null
+                        && BNCDataProvider.BNCSubnetMask != null
+                        && BNCDataProvider.BNCGateway != null
+                        && (string.IsNullOrEmpty(PrimaryDNS) || BNCDataProvider.BPSPrimaryDNSServer != null)
+                        && (string.IsNullOrEmpty(SecondaryDNS) || BNCDataProvider.BPSSecondaryDNSServer != null);
+                }
+
+                _configUtilityRootViewModel.EnableDisableButtons(isValid);
+                _configUtilityRootViewModel.IsNetworkSettingsDataChanged = isValid;
+            }
+            catch (Exception ex)
+            {
+                BNCLog.WriteErrorLog(ex);
+            }
+        }
+
+        /// <summary>
+        /// The address of four dotted numbers, or null (an empty octet, as in "192..1.1", is no
+        /// address)
+        /// </summary>
+        /// <param name="text">text of the address</param>
+        /// <returns>the address, or null</returns>
+        private static IPAddressValue ParseIPAddress(string text)
+        {
+            IPAddressValue address;
+            if (string.IsNullOrEmpty(text) || text.Split('.').Length != 4 || !IPAddressValue.TryParse(text, out address))
+            {
+                return null;
+            }
+
+            return address;
+        }
+
+        /// <summary>
+        /// Notifying whenever the property change.
+        /// </summary>
+        /// <param name="propertyName">propertyName</param>
+        private void NotifyPropertyChanged(string propertyName)
+        {
+            if (PropertyChanged != null)
+            {
+                PropertyChanged(this, new PropertyChangedEventArgs(propertyName));
+            }
+        }
+
+        #endregion Private Method
+    }
+}
