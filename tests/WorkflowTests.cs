@@ -173,6 +173,11 @@ namespace Tests
             Assert.Equal("HomeNet", BNCDataProvider.ConnectedSSIDList["SSID"]);
             Assert.Equal(Constants.Connected, BNCDataProvider.ConnectedSSIDList["ConnectedStatus"]);
             Assert.Equal(IPAddress.Parse("192.168.1.57"), BNCDataProvider.BPSIpAddress);
+
+            // The open network connects but hands out no address.
+            BNCDataProvider.CurrentSelectedWiFiList = (Dictionary<string, string>)BNCDataProvider.WiFiScanList[3];
+            Assert.Equal(2, Run("PCConfigConnectWiFiWF"));
+            Assert.Equal(Constants.UnableToAcquireNetworkAddress, ProgressProcessModel.CurrentStatus);
         }
 
         [Fact]

@@ -27,12 +27,13 @@ namespace BNCModel.Simulator
 
         /// <summary>
         /// A Wi-Fi network in the card's range. User is null for a personal network, Key is
-        /// empty for an open one; a hidden network is not in the scan list.
+        /// empty for an open one; a hidden network is not in the scan list; a network with
+        /// NoAddress hands out no address.
         /// </summary>
         private class Network
         {
             public string SSID, RSSI, Channel, BSSID, Security, Key, User;
-            public bool Hidden;
+            public bool Hidden, NoAddress;
         }
 
         private static readonly List<Network> Networks = new List<Network>
@@ -40,7 +41,7 @@ namespace BNCModel.Simulator
             new Network { SSID = "HomeNet", RSSI = "-45", Channel = "6", BSSID = "02:50:F2:0A:0B:0C", Security = "WPA2-CCMP-PSK", Key = "homepass" },
             new Network { SSID = "CorpSecure", RSSI = "-60", Channel = "36", BSSID = "02:50:F2:0D:0E:0F", Security = "WPA2-CCMP-EAP", Key = "simpass", User = "simuser" },
             new Network { SSID = "OldRouter", RSSI = "-70", Channel = "3", BSSID = "02:50:F2:2A:2B:2C", Security = "WEP", Key = "abcde" },
-            new Network { SSID = "CafeGuest", RSSI = "-80", Channel = "9", BSSID = "02:50:F2:3A:3B:3C", Security = "OPEN", Key = string.Empty },
+            new Network { SSID = "CafeGuest", RSSI = "-80", Channel = "9", BSSID = "02:50:F2:3A:3B:3C", Security = "OPEN", Key = string.Empty, NoAddress = true },
             new Network { SSID = "LabHidden", RSSI = "-55", Channel = "4", BSSID = "02:50:F2:4A:4B:4C", Security = "WPA2-CCMP-PSK", Key = "labpass", Hidden = true }
         };
 
@@ -327,7 +328,7 @@ namespace BNCModel.Simulator
                     _connectedNetwork = _isWiFiEnabled ? _connectedNetwork : null;
                     break;
                 case 0x1008:
-                    if (_connectedNetwork == null)
+                    if (_connectedNetwork == null || Networks.Any(network => network.SSID == _connectedNetwork[0] && network.NoAddress))
                     {
                         status = NoWiFiAddress;
                         return none;
