@@ -263,11 +263,12 @@ namespace PCConfigUtilityViewModel
         }
 
         /// <summary>
-        /// Perform a background operation.
+        /// Perform a background operation: runs the workflow's steps, reporting each one, until
+        /// it ends or a step leaves an error. The factory reset and network tabs run theirs with it too.
         /// </summary>
         /// <param name="sender">where the call came from</param>
         /// <param name="e">DoWorkEventArgs Arguments</param>
-        private void WorkerDoWork(object sender, DoWorkEventArgs e)
+        internal static void WorkerDoWork(object sender, DoWorkEventArgs e)
         {
             try
             {

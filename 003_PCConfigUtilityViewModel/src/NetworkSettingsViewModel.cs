@@ -156,7 +156,7 @@ namespace PCConfigUtilityViewModel
                     _configUtilityRootViewModel.ProcessWheelText = "Loading_Cont";
                     _configUtilityRootViewModel.MakeProcessAnimationVisible(Visibility.Visible);
                     _worker = new BackgroundWorker { WorkerReportsProgress = true, WorkerSupportsCancellation = true };
-                    _worker.DoWork += WorkerDoWork;
+                    _worker.DoWork += GeneralSettingsViewModel.WorkerDoWork;
                     _worker.RunWorkerCompleted += WorkerRunWorkerCompleted;
                     ProgressProcessModel.CurrentWF = "PCConfigNetworkSettingsWF";
                     BNCModelInitialization.BncDataProvider.ProgressProcessModel = null;
@@ -178,44 +178,6 @@ namespace PCConfigUtilityViewModel
         #endregion Public Method
 
         #region Private Method
-
-        /// <summary>
-        /// Perform a background operation.
-        /// </summary>
-        /// <param name="sender">where the call came from</param>
-        /// <param name="e">DoWorkEventArgs Arguments</param>
-        private void WorkerDoWork(object sender, DoWorkEventArgs e)
-        {
-            try
-            {
-                var worker = (BackgroundWorker)sender;
-                var progressProcessModel = (ProgressProcessModel)e.Argument;
-                var result = 0;
-                foreach (var i in progressProcessModel)
-                {
-                    if (worker.CancellationPending || BNCDataProvider.IsErrorOccured)
-                    {
-                        e.Cancel = true;
-                        result = i;
-                        break;
-                    }
-
-                    if (worker.WorkerReportsProgress)
-                    {
-                        var percentageComplete = (int)((float)i / (float)progressProcessModel.ProgressValue * 100);
-                        worker.ReportProgress(percentageComplete, string.Format(Constants.InProgressOf, i, progressProcessModel.ProgressValue));
-                    }
-
-                    result = i;
-                }
-
-                e.Result = result;
-            }
-            catch (Exception ex)
-            {
-                BNCLog.WriteErrorLog(ex);
-            }
-        }
 
         /// <summary>
         /// This event handler deals with the results of the background operation.
