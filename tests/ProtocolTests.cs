@@ -106,6 +106,27 @@ namespace Tests
         }
 
         [Fact]
+        public void TextContainingIPIsSentWhole()
+        {
+            Assert.True(Run("0x0803", "VIP-Lounge" + Constants.ASCIIFor31));
+
+            Assert.True(Run("0x0802"));
+            Assert.Equal("VIP-Lounge", BNCDataProvider.BNCBluetoothName);
+        }
+
+        [Fact]
+        public void ConnectedReplyKeepsTheStatusTextInsideLaterFields()
+        {
+            Assert.True(Run("0x0000"));
+            byte[] reply = System.Text.Encoding.ASCII.GetBytes("1,Office1\u001FWPA2-AES\u001Fpass1234\u001F");
+
+            new BNCResponseParser().ParseRemainingBytesOfResponse("0x1015", reply);
+
+            Assert.Equal("Office1", BNCDataProvider.ConnectedSSIDList["SSID"]);
+            Assert.Equal("pass1234", BNCDataProvider.ConnectedSSIDList["PassKey"]);
+        }
+
+        [Fact]
         public void ConnectingNeedsAListedNetworkAndItsPasskey()
         {
             Assert.True(Run("0x0000"));
@@ -118,7 +139,7 @@ namespace Tests
             string ssid = "HomeNet" + Constants.ASCIIFor31, security = "WPA2-AES" + Constants.ASCIIFor31;
             Assert.False(Run("0x101A", ssid, security, "wrongpass" + Constants.ASCIIFor31));
             Assert.Equal((int)Constants.BPSResponseStatus.ImproperParam, BNCDataProvider.Parsedresponse[0]);
-            Assert.False(Run("0x101A", "LabHidden" + Constants.ASCIIFor31, security, "labpass" + Constants.ASCIIFor31));
+            Assert.False(Run("0x101A", "LabHidden" + Constants.ASCIIFor31, security, "labpasskey" + Constants.ASCIIFor31));
             Assert.False(Run("0x1008"));
             Assert.Equal(41, BNCDataProvider.Errorcode);
 

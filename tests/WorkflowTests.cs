@@ -187,7 +187,7 @@ namespace Tests
             BNCDataProvider.OtherNetworkType = Constants.Personal;
             BNCDataProvider.OtherPersonalSSID = "LabHidden";
             BNCDataProvider.OtherPersonalSecurity = "WPA2-AES";
-            BNCDataProvider.CurrentPasskeyEntered = "labpass";
+            BNCDataProvider.CurrentPasskeyEntered = "labpasskey";
 
             Assert.Equal(4, Run("PCConfigConnectWiFiWF"));
 

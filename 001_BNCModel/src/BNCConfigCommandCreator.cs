@@ -60,7 +60,7 @@ namespace BNCModel
                     {
                         int length = 0;
 
-                        if (data[dataCount].ToString().Contains(Constants.IP))
+                        if (data[dataCount].ToString().StartsWith(Constants.IP))
                         {
                             // The result of Replace is discarded, so the item is unchanged; only
                             // the fixed length of 4 matters here.
@@ -73,26 +73,26 @@ namespace BNCModel
                                 length++;
                             }
                         }
-                        else if (data[dataCount].ToString().Contains(Constants.Byte))
+                        else if (data[dataCount].ToString().StartsWith(Constants.Byte))
                         {
                             string dataContent = data[dataCount].ToString().Replace(Constants.Byte, string.Empty);
                             // Counted in ASCII although ParseRequest emits one byte per item in
                             // this branch; the two agree only when the remainder is one character.
                             length = System.Text.Encoding.ASCII.GetBytes(dataContent).Length;
                         }
-                        else if (data[dataCount].ToString().Contains(Constants.ASCIIFor241)) // ASCII with 241
+                        else if (data[dataCount].ToString().EndsWith(Constants.ASCIIFor241)) // ASCII with 241
                         {
                             string dataContent = data[dataCount].ToString().Replace(Constants.ASCIIFor241, string.Empty);
                             length = System.Text.Encoding.ASCII.GetBytes(dataContent).Length;
                             length++; //To take into account 241 coming after ascii \n
                         }
-                        else if (data[dataCount].ToString().Contains(Constants.ASCIIFor31)) // ASCII with 31 ascii \b
+                        else if (data[dataCount].ToString().EndsWith(Constants.ASCIIFor31)) // ASCII with 31 ascii \b
                         {
                             string dataContent = data[dataCount].ToString().Replace(Constants.ASCIIFor31, string.Empty);
                             length = System.Text.Encoding.ASCII.GetBytes(dataContent).Length;
                             length++; //To take into account 31 coming after ascii \b
                         }
-                        else if (data[dataCount].ToString().Contains(Constants.FileSize))  // FileSize value to be sent as part of update firmware command
+                        else if (data[dataCount].ToString().StartsWith(Constants.FileSize))  // FileSize value to be sent as part of update firmware command
                         {
                             // Sent as a 4 byte Int32 by ParseRequest.
                             length += 4; // For file size length is 4

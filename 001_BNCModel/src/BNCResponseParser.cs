@@ -487,9 +487,9 @@ namespace BNCModel
                      if (str1.Contains(Constants.EAP))
                      {
                       // If 0x1019 is not supported, the first four comma fields are kept and the
-                      // credentials after them are split on the ASCII 241 character. Replace
-                      // removes every copy of each field text, not only the leading one. Remove(0,
-                      // 4) then drops the four commas left behind.
+                      // credentials after them are split on the ASCII 241 character. The four
+                      // leading fields are dropped by position, then Remove(0, 4) drops their
+                      // four commas.
                       if(!CompatibleConfigCommandsModel.IsMethodCompatibleForCurrentVersion("0x1019"))
                        {
 
@@ -502,10 +502,7 @@ namespace BNCModel
                          1,ABDC,EAP,“EAP-PEAP-MSCHAP-V2”,WifiDemo,TestPassword,”
                          */
                      
-                         str1 = str1.Replace(str3[0], string.Empty);
-                         str1 = str1.Replace(str3[1], string.Empty);
-                         str1 = str1.Replace(str3[2], string.Empty);
-                         str1 = str1.Replace(str3[3], string.Empty);
+                         str1 = str1.Remove(0, str3[0].Length + str3[1].Length + str3[2].Length + str3[3].Length);
                          str1 = str1.Remove(0, 4);
 
                        // If no ASCII 241 is present, bytesToString stays empty, and the seven Adds
@@ -540,7 +537,7 @@ namespace BNCModel
                       Eg: "1,ABDC,EAP,”EAP-PEAP-MSCHAP-V2”,7769666944656D6F,5465737450617373776F7264,"
                       Decoded Response : "1,WifiDemo,EAP,”EAP-PEAP-MSCHAP-V2”,TestPassword,abcd,xyzw,1234 "
                       */
-                      str1 = str1.Replace(str3[0], string.Empty);
+                      str1 = str1.Remove(0, str3[0].Length);
                       // Only the connected status and its comma are removed. The rest is split on
                       // ASCII 31, so commas inside EAP fields survive.
                       str1 = str1.Remove(0, 1);
@@ -597,7 +594,7 @@ namespace BNCModel
                           string[] str3 = str1.Split(Constants.CommaChar);
                           if (str1.Contains(Constants.ASCIIFor31Char))
                            {
-                            str1 = str1.Replace(str3[0], string.Empty);
+                            str1 = str1.Remove(0, str3[0].Length);
                             str1 = str1.Remove(0, 1);
                             string[] str4 = str1.Split(Constants.ASCIIFor31Char);
 

@@ -42,7 +42,7 @@ namespace BNCModel.Simulator
             new Network { SSID = "CorpSecure", RSSI = "-60", Channel = "36", BSSID = "02:50:F2:0D:0E:0F", Security = "WPA2-CCMP-EAP", Key = "simpass", User = "simuser" },
             new Network { SSID = "OldRouter", RSSI = "-70", Channel = "3", BSSID = "02:50:F2:2A:2B:2C", Security = "WEP", Key = "abcde" },
             new Network { SSID = "CafeGuest", RSSI = "-80", Channel = "9", BSSID = "02:50:F2:3A:3B:3C", Security = "OPEN", Key = string.Empty, NoAddress = true },
-            new Network { SSID = "LabHidden", RSSI = "-55", Channel = "4", BSSID = "02:50:F2:4A:4B:4C", Security = "WPA2-CCMP-PSK", Key = "labpass", Hidden = true }
+            new Network { SSID = "LabHidden", RSSI = "-55", Channel = "4", BSSID = "02:50:F2:4A:4B:4C", Security = "WPA2-CCMP-PSK", Key = "labpasskey", Hidden = true }
         };
 
         // Bytes written but not yet a whole request, and the reply not yet read.
