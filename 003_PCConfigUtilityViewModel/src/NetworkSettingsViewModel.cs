@@ -200,19 +200,21 @@ namespace PCConfigUtilityViewModel
                 }
                 else
                 {
-                    // The addresses are read into locals first, because the setters below write
-                    // the provider's values again (or clear them for DHCP).
+                    // The fields are filled past the setters, so showing what was read leaves
+                    // BNCDataProvider as it was read; only the user's edits write it.
                     var ipAddress = BNCDataProvider.BPSIpAddress;
                     var subnetMask = BNCDataProvider.BNCSubnetMask;
                     var gateway = BNCDataProvider.BNCGateway;
                     var primaryDNS = BNCDataProvider.BPSPrimaryDNSServer;
                     var secondaryDNS = BNCDataProvider.BPSSecondaryDNSServer;
-                    IPAddress = ipAddress == null ? string.Empty : ipAddress.ToString();
-                    SubnetMask = subnetMask == null ? string.Empty : subnetMask.ToString();
-                    DefaultGateway = gateway == null ? string.Empty : gateway.ToString();
-                    PrimaryDNS = primaryDNS == null ? string.Empty : primaryDNS.ToString();
-                    SecondaryDNS = secondaryDNS == null ? string.Empty : secondaryDNS.ToString();
-                    DHCPChecked = BNCDataProvider.IsBNCDHCPEnabled;
+                    _ipAddress = ipAddress == null ? string.Empty : ipAddress.ToString();
+                    _subnetMask = subnetMask == null ? string.Empty : subnetMask.ToString();
+                    _defaultGateway = gateway == null ? string.Empty : gateway.ToString();
+                    _primaryDNS = primaryDNS == null ? string.Empty : primaryDNS.ToString();
+                    _secondaryDNS = secondaryDNS == null ? string.Empty : secondaryDNS.ToString();
+                    _dhcpChecked = BNCDataProvider.IsBNCDHCPEnabled;
+                    // An empty name tells the bindings that every property changed.
+                    NotifyPropertyChanged(string.Empty);
                 }
 
                 // Values just read are not a change.

@@ -296,9 +296,9 @@ namespace PCConfigUtilityViewModel
             {
                 _wifiDirectPassword = value;
                 NotifyPropertyChanged("WiFiDirectPassword");
-                // A passkey shorter than 9 characters, or null, clears the stored passkey, so
+                // A passkey shorter than 8 characters, or null, clears the stored passkey, so
                 // Apply stays disabled.
-                if (string.IsNullOrEmpty(value) || value.Count() < 9)
+                if (string.IsNullOrEmpty(value) || value.Count() < 8)
                 {
                     BNCDataProvider.PCWiFiDirectPassKey = string.Empty;
                 }
