@@ -202,16 +202,12 @@ namespace PCConfigUtilityViewModel
                 {
                     // The fields are filled past the setters, so showing what was read leaves
                     // BNCDataProvider as it was read; only the user's edits write it.
-                    var ipAddress = BNCDataProvider.BPSIpAddress;
-                    var subnetMask = BNCDataProvider.BNCSubnetMask;
-                    var gateway = BNCDataProvider.BNCGateway;
-                    var primaryDNS = BNCDataProvider.BPSPrimaryDNSServer;
-                    var secondaryDNS = BNCDataProvider.BPSSecondaryDNSServer;
-                    _ipAddress = ipAddress == null ? string.Empty : ipAddress.ToString();
-                    _subnetMask = subnetMask == null ? string.Empty : subnetMask.ToString();
-                    _defaultGateway = gateway == null ? string.Empty : gateway.ToString();
-                    _primaryDNS = primaryDNS == null ? string.Empty : primaryDNS.ToString();
-                    _secondaryDNS = secondaryDNS == null ? string.Empty : secondaryDNS.ToString();
+                    // Convert.ToString gives an empty text for an address that was not read.
+                    _ipAddress = Convert.ToString(BNCDataProvider.BPSIpAddress);
+                    _subnetMask = Convert.ToString(BNCDataProvider.BNCSubnetMask);
+                    _defaultGateway = Convert.ToString(BNCDataProvider.BNCGateway);
+                    _primaryDNS = Convert.ToString(BNCDataProvider.BPSPrimaryDNSServer);
+                    _secondaryDNS = Convert.ToString(BNCDataProvider.BPSSecondaryDNSServer);
                     _dhcpChecked = BNCDataProvider.IsBNCDHCPEnabled;
                     // An empty name tells the bindings that every property changed.
                     NotifyPropertyChanged(string.Empty);
