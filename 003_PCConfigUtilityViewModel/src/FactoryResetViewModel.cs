@@ -121,7 +121,7 @@ namespace PCConfigUtilityViewModel
                 _configUtilityRootViewModel.ProcessWheelText = "Factory_Reset_In_Progress";
                 _configUtilityRootViewModel.MakeProcessAnimationVisible(Visibility.Visible);
                 _worker = new BackgroundWorker { WorkerReportsProgress = true, WorkerSupportsCancellation = true };
-                _worker.DoWork += GeneralSettingsViewModel.WorkerDoWork;
+                _worker.DoWork += WiFiDirectSettingsViewModel.WorkerDoWork;
                 _worker.RunWorkerCompleted += WorkerRunWorkerCompleted;
                 ProgressProcessModel.CurrentWF = "PCConfigFactoryResetWF";
                 BNCModelInitialization.BncDataProvider.ProgressProcessModel = null;

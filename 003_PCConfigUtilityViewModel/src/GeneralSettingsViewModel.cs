@@ -250,50 +250,11 @@ namespace PCConfigUtilityViewModel
                 _configUtilityRootViewModel.ProcessWheelText = processWheelText;
                 _configUtilityRootViewModel.MakeProcessAnimationVisible(Visibility.Visible);
                 _worker = new BackgroundWorker { WorkerReportsProgress = true, WorkerSupportsCancellation = true };
-                _worker.DoWork += WorkerDoWork;
+                _worker.DoWork += WiFiDirectSettingsViewModel.WorkerDoWork;
                 _worker.RunWorkerCompleted += WorkerRunWorkerCompleted;
                 ProgressProcessModel.CurrentWF = workflowName;
                 BNCModelInitialization.BncDataProvider.ProgressProcessModel = null;
                 BNCModelInitialization.BncDataProvider.StartProcess(_worker, out _output, out _progressValue);
-            }
-            catch (Exception ex)
-            {
-                BNCLog.WriteErrorLog(ex);
-            }
-        }
-
-        /// <summary>
-        /// Perform a background operation: runs the workflow's steps, reporting each one, until
-        /// it ends or a step leaves an error. The factory reset and network tabs run theirs with it too.
-        /// </summary>
-        /// <param name="sender">where the call came from</param>
-        /// <param name="e">DoWorkEventArgs Arguments</param>
-        internal static void WorkerDoWork(object sender, DoWorkEventArgs e)
-        {
-            try
-            {
-                var worker = (BackgroundWorker)sender;
-                var progressProcessModel = (ProgressProcessModel)e.Argument;
-                var result = 0;
-                foreach (var i in progressProcessModel)
-                {
-                    if (worker.CancellationPending || BNCDataProvider.IsErrorOccured)
-                    {
-                        e.Cancel = true;
-                        result = i;
-                        break;
-                    }
-
-                    if (worker.WorkerReportsProgress)
-                    {
-                        var percentageComplete = (int)((float)i / (float)progressProcessModel.ProgressValue * 100);
-                        worker.ReportProgress(percentageComplete, string.Format(Constants.InProgressOf, i, progressProcessModel.ProgressValue));
-                    }
-
-                    result = i;
-                }
-
-                e.Result = result;
             }
             catch (Exception ex)
             {

@@ -101,9 +101,6 @@ namespace PCConfigUtilityViewModel
         {
             try
             {
-                var worker = (BackgroundWorker)sender;
-                var progressProcessModel = (ProgressProcessModel)e.Argument;
-                var result = 0;
                 // The card is reached through the USB port of the chosen printer, which this
                 // finds (Constants.PrinterName). A printer that is not online is a lost USB
                 // connection (error code 1), and the card is not asked.
@@ -115,19 +112,8 @@ namespace PCConfigUtilityViewModel
                     return;
                 }
 
-                foreach (var i in progressProcessModel)
-                {
-                    if (worker.CancellationPending || BNCDataProvider.IsErrorOccured)
-                    {
-                        e.Cancel = true;
-                        result = i;
-                        break;
-                    }
-
-                    result = i;
-                }
-
-                e.Result = result;
+                // Then the steps run as on the other tabs.
+                WiFiDirectSettingsViewModel.WorkerDoWork(sender, e);
             }
             catch (Exception ex)
             {

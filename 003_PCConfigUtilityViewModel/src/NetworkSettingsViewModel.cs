@@ -156,7 +156,7 @@ namespace PCConfigUtilityViewModel
                     _configUtilityRootViewModel.ProcessWheelText = "Loading_Cont";
                     _configUtilityRootViewModel.MakeProcessAnimationVisible(Visibility.Visible);
                     _worker = new BackgroundWorker { WorkerReportsProgress = true, WorkerSupportsCancellation = true };
-                    _worker.DoWork += GeneralSettingsViewModel.WorkerDoWork;
+                    _worker.DoWork += WiFiDirectSettingsViewModel.WorkerDoWork;
                     _worker.RunWorkerCompleted += WorkerRunWorkerCompleted;
                     ProgressProcessModel.CurrentWF = "PCConfigNetworkSettingsWF";
                     BNCModelInitialization.BncDataProvider.ProgressProcessModel = null;

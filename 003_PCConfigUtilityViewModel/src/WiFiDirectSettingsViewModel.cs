@@ -75,7 +75,8 @@ namespace PCConfigUtilityViewModel
         }
 
 
-        private void WorkerDoWork(object sender, DoWorkEventArgs e)
+        // The General, Factory reset and Network tabs run their workflows with it too.
+        internal static void WorkerDoWork(object sender, DoWorkEventArgs e)
         {
             try
             {
