@@ -314,7 +314,13 @@ namespace BNCModel.Simulator
                     return new[] { _bluetoothMode };
                 case 0x0807:
                     // 0 private, 1 public, 2 off.
-                    _bluetoothMode = data.Length == 1 && data[0] <= 2 ? data[0] : _bluetoothMode;
+                    if (data.Length != 1 || data[0] > 2)
+                    {
+                        status = improper;
+                        break;
+                    }
+
+                    _bluetoothMode = data[0];
                     break;
                 case 0x0810:
                     return new[] { Convert.ToByte(_isBluetoothEncryption) };
@@ -400,7 +406,13 @@ namespace BNCModel.Simulator
                 case 0x1808:
                     return _dns;
                 case 0x1809:
-                    _dns = data.Length == 8 ? data : _dns;
+                    if (data.Length != 8)
+                    {
+                        status = improper;
+                        break;
+                    }
+
+                    _dns = data;
                     break;
                 case 0x180C:
                     // The cable stays plugged in.
@@ -413,7 +425,7 @@ namespace BNCModel.Simulator
             // A set command whose data does not fit is refused.
             bool isFlagCommand = command == 0x0801 || command == 0x0811 || command == 0x1001 || command == 0x1101 || command == 0x1801 || command == 0x1805;
             bool isTextCommand = command == 0x0007 || command == 0x0022 || command == 0x0024 || command == 0x0803 || command == 0x0805;
-            if ((isFlagCommand && !isFlag) || (isTextCommand && !isText) || (command == 0x0807 && (data.Length != 1 || data[0] > 2)) || (command == 0x1809 && data.Length != 8))
+            if ((isFlagCommand && !isFlag) || (isTextCommand && !isText))
             {
                 status = improper;
             }
