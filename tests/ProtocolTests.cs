@@ -42,7 +42,7 @@ namespace Tests
         {
             var data = new ArrayList
             {
-                "IP192.168.0.5", "IP192.168.223.1" + Constants.ASCIIFor31, "Byte2", "user" + Constants.ASCIIFor241,
+                "IP192.168.0.5", "IP192.168.223.1" + Constants.ASCIIFor31, "Byte12", "user" + Constants.ASCIIFor241,
                 "name" + Constants.ASCIIFor31, "FileSize1024", Constants.PrivateMode, Constants.PublicMode, "True", "false", "abc"
             };
 
@@ -51,10 +51,15 @@ namespace Tests
             byte[] expected =
             {
                 0x1B, 0x42, 33, 0, 0, 0, 0x03, 0x11,
-                5, 0, 168, 192, 1, 223, 168, 192, 31, 2, (byte)'u', (byte)'s', (byte)'e', (byte)'r', 241,
+                5, 0, 168, 192, 1, 223, 168, 192, 31, 12, (byte)'u', (byte)'s', (byte)'e', (byte)'r', 241,
                 (byte)'n', (byte)'a', (byte)'m', (byte)'e', 31, 0, 4, 0, 0, 0, 1, 1, 0, (byte)'a', (byte)'b', (byte)'c'
             };
             Assert.Equal(expected, request);
+
+            // A stream just written to is read whole, from its start.
+            var stream = new MemoryStream();
+            stream.Write(expected, 0, expected.Length);
+            Assert.Equal(expected, BNCConfigCommandCreator.ReadFileDataFromStream(stream));
         }
 
         [Fact]
@@ -73,6 +78,32 @@ namespace Tests
             Assert.True(CompatibleConfigCommandsModel.IsMethodCompatibleForCurrentVersion("0x1102"));
             Assert.False(CompatibleConfigCommandsModel.IsMethodCompatibleForCurrentVersion("0x1018"));
             Assert.False(CompatibleConfigCommandsModel.IsMethodCompatibleForCurrentVersion("0x100E"));
+
+            // An SKU id missing from the table leaves the model empty and the versions in place.
+            var parser = new BNCResponseParser();
+            int status, remainingLength;
+            parser.ParseGenericResponse(new byte[] { 27, 66, 13, 0, 0, 0, 0, 0, 0, 0 }, out status, out remainingLength);
+            parser.ParseRemainingBytesOfResponse("0x0000", new byte[] { 99, 0, 3, 0, 1, 0, 1, 0, 1 });
+            Assert.Equal(string.Empty, BNCDataProvider.SKUModel);
+            Assert.Equal(3.1, BNCDataProvider.FirmwareVersion);
+            Assert.Equal(Constants.Normal, BNCDataProvider.BootMode);
+        }
+
+        [Fact]
+        public void ACycleKeepsTheRestOfItsWaitAndASendWithoutAPortFails()
+        {
+            var configuration = new BNCConfiguration();
+            byte[] firstResponse = null;
+            ArrayList parsedResponse = null;
+            configuration.GetWaitingTime("0x1802");
+            Assert.True(configuration.SendRequest("0x1802", null, null));
+            Assert.True(configuration.GetCompleteResponse("0x1802", null, 0, ref firstResponse, ref parsedResponse));
+            Assert.True(configuration.RemainingTime > 60);
+            Assert.False(configuration.IsRetryCompleted);
+
+            Constants.PrinterName = "Unplugged Printer";
+            Assert.False(configuration.SendRequest("0x1802", null, null));
+            Assert.Equal(1, BNCDataProvider.Errorcode);
         }
 
         [Fact]
@@ -118,12 +149,22 @@ namespace Tests
         public void ConnectedReplyKeepsTheStatusTextInsideLaterFields()
         {
             Assert.True(Run("0x0000"));
-            byte[] reply = System.Text.Encoding.ASCII.GetBytes("1,Office1\u001FWPA2-AES\u001Fpass1234\u001F");
+            CompatibleConfigCommandsModel.GetConfigCommandsAndComaptibleVersionList();
+            var parser = new BNCResponseParser();
 
-            new BNCResponseParser().ParseRemainingBytesOfResponse("0x1015", reply);
-
+            parser.ParseRemainingBytesOfResponse("0x1015", System.Text.Encoding.ASCII.GetBytes("1,Office1\u001FWPA2-AES\u001Fpass1234\u001F"));
             Assert.Equal("Office1", BNCDataProvider.ConnectedSSIDList["SSID"]);
             Assert.Equal("pass1234", BNCDataProvider.ConnectedSSIDList["PassKey"]);
+
+            parser.ParseRemainingBytesOfResponse("0x1015", System.Text.Encoding.ASCII.GetBytes("1,Corp1\u001FEAP\u001FEAP-TLS\u001Fsimuser1\u001F\u001F\u001F"));
+            Assert.Equal("Corp1", BNCDataProvider.ConnectedSSIDList["SSID"]);
+            Assert.Equal("simuser1", BNCDataProvider.ConnectedSSIDList["UserName"]);
+
+            // Firmware without 0x1019 ends each credential with 241.
+            BNCDataProvider.FirmwareVersion = 1.0;
+            parser.ParseRemainingBytesOfResponse("0x1015", "1,Corp1,EAP,EAP-TLS,simuser1\u00F1pass1\u00F1\u00F1".Select(character => (byte)character).ToArray());
+            Assert.Equal("simuser1", BNCDataProvider.ConnectedSSIDList["UserName"]);
+            Assert.Equal("pass1", BNCDataProvider.ConnectedSSIDList["Password"]);
         }
 
         [Fact]

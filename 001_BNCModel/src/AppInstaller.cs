@@ -103,8 +103,9 @@ namespace BNCModel
                 var productInstallationPath = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles) + Constants.PCConfigInstalledFolder;
                 var installerFilePath = Constants.ApplicationDir + Constants.BACKSLASHInstallerPreRequisites + "\\BNCConfigAppForBTOnlySKU\\PCConfigSetup.msi";
                 BNCLog.WriteLogMsg("installerFilePath" + installerFilePath);
-                // The result is ignored, so the BT-only installer always runs; passing the fixed
-                // BT-only version makes the check always take the uninstall branch.
+                // The result is ignored, so the BT-only installer runs unless the uninstall
+                // throws; passing the fixed BT-only version makes the check always take the
+                // uninstall branch.
                 UnInstallConfigAppAfterCheckingVersion(productInstallationPath, Constants.BNCConfigAppForBTOnlySKUVersion);
                 var process = Process.Start(installerFilePath, Constants.SilentInstallation);
                 BNCLog.WriteLogMsg("Installing");
@@ -171,8 +172,8 @@ namespace BNCModel
 
         /// <summary>
         /// Returns true when a fresh install is needed, killing and uninstalling the running old
-        /// tool first when the new version is newer; any exception yields false, meaning no
-        /// install.
+        /// tool first when the new version is newer; any exception is logged and rethrown, so the
+        /// install reports failure.
         /// </summary>
         private bool UnInstallConfigAppAfterCheckingVersion(string installedFilename, string newVersion)
         {
@@ -223,7 +224,7 @@ namespace BNCModel
             catch (Exception ex)
             {
                 BNCLog.WriteErrorLog(ex);
-                return false;
+                throw;
             }
 
             return installNow;
@@ -297,9 +298,9 @@ namespace BNCModel
             try
             {
 
-                // Opening with write access can fail or yield null without elevation or under
-                // registry redirection, hence the fallback to the 64-bit view opened for reading.
-                RegistryKey productRegistry = Registry.LocalMachine.OpenSubKey(Constants.ProductCodePath, true);
+                // Opened for reading, which needs no elevation; under registry redirection it can
+                // yield null, hence the fallback to the 64-bit view.
+                RegistryKey productRegistry = Registry.LocalMachine.OpenSubKey(Constants.ProductCodePath);
                 if (productRegistry == null)
                 {
                     BNCLog.WriteLogMsg("SubKey Count 1 Got: Key is NULL");
@@ -319,18 +320,21 @@ namespace BNCModel
                 // ApplicationException carrying only the message.
                 foreach (string subKeyName in productRegistry.GetSubKeyNames())
                 {
-                    RegistryKey uninstKey = productRegistry.OpenSubKey(subKeyName + Constants.InstallProperties);
-                    if (uninstKey != null &&
-                        string.Equals(Convert.ToString(uninstKey.GetValue(Constants.DisplayName)),
-                                      Constants.SyranexNetworkCardConfigurationUtility,
-                                      StringComparison.CurrentCultureIgnoreCase))
+                    using (RegistryKey uninstKey = productRegistry.OpenSubKey(subKeyName + Constants.InstallProperties))
                     {
-                        productCode = Convert.ToString(uninstKey.GetValue(Constants.UninstallString));
-                        productCode = productCode.Replace(Constants.UninstallStringI, string.Empty);
-                        productCode = productCode.Replace(Constants.MSIEXEC, Constants.NullString).Trim();
-                        break;
+                        if (uninstKey != null &&
+                            string.Equals(Convert.ToString(uninstKey.GetValue(Constants.DisplayName)),
+                                          Constants.SyranexNetworkCardConfigurationUtility,
+                                          StringComparison.CurrentCultureIgnoreCase))
+                        {
+                            productCode = Convert.ToString(uninstKey.GetValue(Constants.UninstallString));
+                            productCode = productCode.Replace(Constants.UninstallStringI, string.Empty);
+                            productCode = productCode.Replace(Constants.MSIEXEC, Constants.NullString).Trim();
+                            break;
+                        }
                     }
                 }
+                productRegistry.Close();
                 return productCode;
 
             }

@@ -75,21 +75,19 @@ namespace BNCModel
                         }
                         else if (data[dataCount].ToString().StartsWith(Constants.Byte))
                         {
-                            string dataContent = data[dataCount].ToString().Replace(Constants.Byte, string.Empty);
-                            // Counted in ASCII although ParseRequest emits one byte per item in
-                            // this branch; the two agree only when the remainder is one character.
-                            length = System.Text.Encoding.ASCII.GetBytes(dataContent).Length;
+                            // ParseRequest sends the number as a single byte, whatever its digits.
+                            length = 1;
                         }
                         else if (data[dataCount].ToString().EndsWith(Constants.ASCIIFor241)) // ASCII with 241
                         {
-                            string dataContent = data[dataCount].ToString().Replace(Constants.ASCIIFor241, string.Empty);
-                            length = System.Text.Encoding.ASCII.GetBytes(dataContent).Length;
+                            string dataContent = data[dataCount].ToString().Remove(data[dataCount].ToString().Length - 1);
+                            length = encoding.GetBytes(dataContent).Length;
                             length++; //To take into account 241 coming after ascii \n
                         }
                         else if (data[dataCount].ToString().EndsWith(Constants.ASCIIFor31)) // ASCII with 31 ascii \b
                         {
-                            string dataContent = data[dataCount].ToString().Replace(Constants.ASCIIFor31, string.Empty);
-                            length = System.Text.Encoding.ASCII.GetBytes(dataContent).Length;
+                            string dataContent = data[dataCount].ToString().Remove(data[dataCount].ToString().Length - 1);
+                            length = encoding.GetBytes(dataContent).Length;
                             length++; //To take into account 31 coming after ascii \b
                         }
                         else if (data[dataCount].ToString().StartsWith(Constants.FileSize))  // FileSize value to be sent as part of update firmware command
@@ -210,11 +208,11 @@ namespace BNCModel
         /// <returns>byte array</returns>
         public static byte[] ReadFileDataFromStream(MemoryStream stream)
         {
-            // Reads from the stream's current position, so a stream not rewound to 0 hits end of
-            // stream and the error is logged.
+            // Reads the whole stream from its start, wherever the caller left its position.
             byte[] data = new byte[0];
             try
             {
+                stream.Position = 0;
                 // Access the file using binary reader
                 BinaryReader fileStream = new BinaryReader(stream);
                 int dataLength = (int)fileStream.BaseStream.Length;

@@ -109,8 +109,8 @@ namespace BNCModel
                     this.OpenPort();
                 }
 
-                // A reply is only awaited when SendRequest succeeded earlier. It sets
-                // _isRequestSendSuccessfully, which stays set across calls.
+                // A reply is only awaited when the last SendRequest succeeded. Each call sets
+                // _isRequestSendSuccessfully anew.
                 if (this._isPortOpened && this._isRequestSendSuccessfully)
                 {
                     // Both values were just reset to empty, so this test always passes. The read
@@ -231,10 +231,8 @@ namespace BNCModel
                             if (command1 == command)
                             {
                                 BNCDataProvider.IsErrorOccured = false;
-                                // TimeSpan.Seconds is only the seconds component, 0 to 59, not the
-                                // total. With a 120 second wait and 90 seconds left, this stores
-                                // 30, not 90.
-                                this.RemainingTime = int.Parse(endTime.Subtract(DateTime.Now).Seconds.ToString(CultureInfo.InvariantCulture));
+                                // The whole seconds left of the wait, e.g. 90 of a 120 second wait.
+                                this.RemainingTime = (int)endTime.Subtract(DateTime.Now).TotalSeconds;
                                 if (this.RemainingTime < 0)
                                 {
                                     this.RemainingTime = 0;
@@ -251,7 +249,7 @@ namespace BNCModel
                                 if (command1 == command)
                                 {
                                     BNCDataProvider.IsErrorOccured = false;
-                                    this.RemainingTime = int.Parse(endTime.Subtract(DateTime.Now).Seconds.ToString(CultureInfo.InvariantCulture));
+                                    this.RemainingTime = (int)endTime.Subtract(DateTime.Now).TotalSeconds;
                                     if (this.RemainingTime < 0)
                                     {
                                         this.RemainingTime = 0;
@@ -277,7 +275,7 @@ namespace BNCModel
                         }
                     }
 
-                    this.RemainingTime = int.Parse(endTime.Subtract(DateTime.Now).Seconds.ToString(CultureInfo.InvariantCulture));
+                    this.RemainingTime = (int)endTime.Subtract(DateTime.Now).TotalSeconds;
                     if (this.RemainingTime < 0)
                     {
                         this.RemainingTime = 0;
@@ -392,15 +390,15 @@ namespace BNCModel
         public bool SendRequest(string command, ArrayList data, string fileNeeedsToTransfer, byte[] fileAlreadyLoaded = null)
         {
             CurrentCommand = command;
+            this._isRequestSendSuccessfully = false;
             try
             {
                 var request = this._bncConfigCommandCreator.FormRequest(command, data, fileNeeedsToTransfer, fileAlreadyLoaded);
-                // If the port fails to open, nothing is sent. Whatever _isRequestSendSuccessfully
-                // held before decides the outcome.
+                // If the port fails to open, nothing is sent and the send counts as failed.
                 if (this.OpenPort())
                 {
-                    // Only 0x0033 and 0x0013 are chunked here. Every other command goes out in a
-                    // single write.
+                    // Only 0x0033 and 0x0013 are chunked here, and a failed chunk ends the
+                    // transfer. Every other command goes out in a single write.
                     if (command == "0x0033" || command == "0x0013")
                     {
                         byte[] buffer = request;
@@ -423,7 +421,7 @@ namespace BNCModel
                             }
                             this._isRequestSendSuccessfully = this.BncCommunicator.SendRequest(sendBytes);
                             BNCLog.WriteLogMsg("SendRequest: Command=" + command + " Status:" + this._isRequestSendSuccessfully);
-                        } while (buffer.Length != 0);
+                        } while (this._isRequestSendSuccessfully && buffer.Length != 0);
                     }
                     else
                     {
@@ -469,16 +467,13 @@ namespace BNCModel
                 if (!this._isPortOpened)
                 {
                     // On the first failure the Spooler service is restarted and the open is tried
-                    // once more. The nested call's result updates _isPortOpened.
+                    // once more; that retry's result is the result, and it records its own failure.
                     if (this._openPortTryCount == 1)
                     {
                         this.RestartNetSpoolerService();
-                        this.OpenPort();
+                        return this.OpenPort();
                     }
 
-                    // These lines run after any failed first attempt, even when the nested retry
-                    // succeeded. ClosePort then resets _isPortOpened to false and error code 1 is
-                    // set.
                     BNCLog.WriteLogMsg("Openport is failed");
                     this.ClosePort();
                     BNCDataProvider.IsErrorOccured = true;
@@ -501,26 +496,29 @@ namespace BNCModel
         public void RestartNetSpoolerService()
         {
             BNCLog.WriteLogMsg("RestartNetSpoolerService started");
-            // This stops and then starts the Windows "Spooler" service, waiting for each state
-            // with no timeout. The process needs rights to control that service.
-            var serviceController = new ServiceController("Spooler");
-
-            BNCLog.WriteLogMsg("RestartNetSpoolerService status=" + serviceController.Status);
-            if (serviceController.Status == ServiceControllerStatus.Running)
+            // This stops and then starts the Windows "Spooler" service, waiting up to 30 seconds
+            // for each state; a wait that runs out throws. The process needs rights to control
+            // that service.
+            var waitTime = TimeSpan.FromSeconds(30);
+            using (var serviceController = new ServiceController("Spooler"))
             {
-                serviceController.Stop();
                 BNCLog.WriteLogMsg("RestartNetSpoolerService status=" + serviceController.Status);
-                serviceController.WaitForStatus(ServiceControllerStatus.Stopped);
-                BNCLog.WriteLogMsg("RestartNetSpoolerService status=" + serviceController.Status);
-            }
+                if (serviceController.Status == ServiceControllerStatus.Running)
+                {
+                    serviceController.Stop();
+                    BNCLog.WriteLogMsg("RestartNetSpoolerService status=" + serviceController.Status);
+                    serviceController.WaitForStatus(ServiceControllerStatus.Stopped, waitTime);
+                    BNCLog.WriteLogMsg("RestartNetSpoolerService status=" + serviceController.Status);
+                }
 
-            // A service found in neither state, such as one still pending, is left as is.
-            if (serviceController.Status == ServiceControllerStatus.Stopped)
-            {
-                serviceController.Start();
-                BNCLog.WriteLogMsg("RestartNetSpoolerService status=" + serviceController.Status);
-                serviceController.WaitForStatus(ServiceControllerStatus.Running);
-                BNCLog.WriteLogMsg("RestartNetSpoolerService status=" + serviceController.Status);
+                // A service found in neither state, such as one still pending, is left as is.
+                if (serviceController.Status == ServiceControllerStatus.Stopped)
+                {
+                    serviceController.Start();
+                    BNCLog.WriteLogMsg("RestartNetSpoolerService status=" + serviceController.Status);
+                    serviceController.WaitForStatus(ServiceControllerStatus.Running, waitTime);
+                    BNCLog.WriteLogMsg("RestartNetSpoolerService status=" + serviceController.Status);
+                }
             }
         }
 

@@ -32,7 +32,7 @@ namespace BNCModel
             BncDataProvider = new BNCDataProvider();
             BNCDataProvider.OtherNetworkType = Constants.Personal;
             // Must be set before InstallOtherFontsRequired, which reads fonts from this folder.
-            FontLocation = Environment.CurrentDirectory + Constants.BackSlashPreRequisites + "\\Fonts";
+            FontLocation = Constants.ApplicationDir + Constants.BackSlashPreRequisites + "\\Fonts";
             Constants.GetEthernetFlowScreenslist();
             Constants.GetWiFiFlowScreenslist();
             Constants.GetSKUModels();
@@ -40,7 +40,10 @@ namespace BNCModel
 
             GlobalSettingsProvider.CurentWindowsOS = GetCurrentWindowsOS();
             // Bonjour counts as installed when this registry key exists.
-            GlobalSettingsProvider.IsBonjourInstalled = Registry.LocalMachine.OpenSubKey("Software\\Apple Inc.\\Bonjour") == null ? false : true;
+            using (RegistryKey bonjourKey = Registry.LocalMachine.OpenSubKey("Software\\Apple Inc.\\Bonjour"))
+            {
+                GlobalSettingsProvider.IsBonjourInstalled = bonjourKey == null ? false : true;
+            }
 
             // The root view model skips the copy of Config.xml into the temp folder.
             if (invokedViewModel != "ConfigUtilityRootViewModel")
@@ -139,8 +142,8 @@ namespace BNCModel
 
                 case PlatformID.Win32NT:
                     {
-                        // Majors 3 and 4 both map to the same name; major 6 with any minor above
-                        // 0, and majors 10 and above, fall through to Windows 7 or empty.
+                        // Major 6 is Vista, 7, 8 or 8.1 by its minor; majors 10 and above leave
+                        // the name empty.
                         switch (Version.Major)
                         {
                             case 3:
@@ -151,7 +154,7 @@ namespace BNCModel
 
                             case 4:
                                 {
-                                    currentWindowsOS = Constants.NT3Point51;
+                                    currentWindowsOS = Constants.NT4;
                                     break;
                                 }
 
@@ -163,7 +166,7 @@ namespace BNCModel
 
                             case 6:
                                 {
-                                    currentWindowsOS = Version.Minor == 0 ? Constants.Vista : Constants.Windows7;
+                                    currentWindowsOS = Version.Minor == 0 ? Constants.Vista : Version.Minor == 1 ? Constants.Windows7 : Version.Minor == 2 ? Constants.Windows8 : Constants.Windows8Point1;
                                     break;
                                 }
                         }
@@ -213,13 +216,13 @@ namespace BNCModel
 
                         //Adding new Font into the Fonts folder
                         int retVal = Win32ApiHelper.AddFontResource(fontFileString);
-                        if (retVal < 0)
+                        if (retVal <= 0)
                         {
                             BNCLog.WriteLogMsg(new System.ComponentModel.Win32Exception(Marshal.GetLastWin32Error()).Message);
                         }
                         else
                         {
-                            BNCLog.WriteLogMsg(retVal == 0 ? "Font is already installed." : "Font installed successfully.");
+                            BNCLog.WriteLogMsg("Font installed successfully.");
                         }
 
                         //Broadcasting to all Windows applications about the Fonts folder updation

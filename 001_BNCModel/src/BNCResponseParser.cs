@@ -56,12 +56,9 @@ namespace BNCModel
                     //Reading 2 bytes from byte index 8. This gives the Status.
                     byte[] responseSequence = response.Skip(8).Take(2).ToArray<byte>();
 
-                    // The status is meant to be two big-endian bytes at offsets 8-9. It is
-                    // reversed only when the high byte is 0. Example: 00 05 becomes 05 00, which
-                    // reads as 5 on a little-endian host. A nonzero high byte is read without
-                    // reversing, so 01 00 reads as 1, not 256.
-                    if (responseSequence[0] == 0 && 
-                        BitConverter.IsLittleEndian)
+                    // The status is two big-endian bytes at offsets 8-9, reversed on a
+                    // little-endian host. Example: 00 05 reads as 5 and 01 00 as 256.
+                    if (BitConverter.IsLittleEndian)
                     {
                         Array.Reverse(responseSequence);
                     }
@@ -1311,10 +1308,8 @@ namespace BNCModel
 
                         Constants.SKUModels.TryGetValue(SKUid, out val);
 
-                        if (val != null)
-                        {
-                            _parsedResponse.Add(val);
-                        }
+                        // An SKU id missing from the table still takes index 1, as an empty name.
+                        _parsedResponse.Add(val ?? string.Empty);
 
                         _parsedResponse.Add(BitConverter.ToUInt16(response.Skip(2)
                             .Take(2).ToArray<byte>(), 0));                       
@@ -1335,9 +1330,7 @@ namespace BNCModel
 
                         // _parsedResponse already holds the status from ParseGenericResponse at
                         // index 0, so these indexes are fixed: 1 is the SKU model, 2 and 3 are the
-                        // two version words, 4 is the protocol word and 5 is the boot mode. If the
-                        // SKU lookup finds no name, nothing is added at index 1, every later value
-                        // moves down by one, and [5] throws.
+                        // two version words, 4 is the protocol word and 5 is the boot mode.
                         if (_parsedResponse.Count > 0)
                         {
                             BNCDataProvider.SKUModel = _parsedResponse[1]

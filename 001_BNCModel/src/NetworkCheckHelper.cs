@@ -236,7 +236,12 @@ namespace BNCModel
             view.Execute();
             // Fetch returns null when the MSI has no ProductVersion row, which throws here and is
             // caught by the caller.
-            return view.Fetch().get_StringData(3);
+            string productVersion = view.Fetch().get_StringData(3);
+            // Releasing the view and the database closes the MSI file.
+            view.Close();
+            Marshal.ReleaseComObject(view);
+            Marshal.ReleaseComObject(database);
+            return productVersion;
         }
 
         /// <summary>
@@ -293,7 +298,6 @@ namespace BNCModel
                             // reset the result.
                             if (isPingable)
                             {
-                                ping.Dispose();
                                 break;
                             }
                         }
@@ -321,6 +325,7 @@ namespace BNCModel
                 isPingable = false;
                 BNCLog.WriteLogMsg("Ping Failed,No Internet connection found...");
             }
+            ping.Dispose();
             return isPingable;
         }
 
@@ -406,23 +411,24 @@ namespace BNCModel
             bool isConnected = false;
             try
             {
-                Socket printerSocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
-                // 9100 is the raw print port; a refused or timed-out connect throws and is handled
-                // as error 101.
-                printerSocket.Connect(BNCDataProvider.BPSIpAddress, 9100);
-                isConnected = printerSocket.Connected;
-                if(isConnected)
+                using (Socket printerSocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp))
                 {
-                       BNCDataProvider.IsErrorOccured = false; 
-                       // Disconnect with reuse true; the socket is not closed.
-                       printerSocket.Disconnect(true);
-                }
-                else
-                {
-                       // Both a false Connected state and any exception set error 101, so callers
-                       // see one code for all failures.
-                       BNCDataProvider.IsErrorOccured = true; 
-                       BNCDataProvider.Errorcode = 101; 
+                    // 9100 is the raw print port; a refused or timed-out connect throws and is
+                    // handled as error 101. The socket is closed when this block ends.
+                    printerSocket.Connect(BNCDataProvider.BPSIpAddress, 9100);
+                    isConnected = printerSocket.Connected;
+                    if(isConnected)
+                    {
+                           BNCDataProvider.IsErrorOccured = false; 
+                           printerSocket.Disconnect(true);
+                    }
+                    else
+                    {
+                           // Both a false Connected state and any exception set error 101, so callers
+                           // see one code for all failures.
+                           BNCDataProvider.IsErrorOccured = true; 
+                           BNCDataProvider.Errorcode = 101; 
+                    }
                 }
             }
             catch (Exception ex)

@@ -101,7 +101,7 @@ namespace BNCModel
         public void CheckUSBDriverInstalled()
         {
             // The flags are reset first, so they stay false unless a USB match is found or an
-            // exception is logged.
+            // exception is logged, which sets the error flag.
             BNCDataProvider.IsDriverInstalled = false;
             BNCDataProvider.IsErrorOccured = false;
             try
@@ -150,6 +150,7 @@ namespace BNCModel
             }
             catch (Exception exe)
             {
+                BNCDataProvider.IsErrorOccured = true;
                 BNCLog.WriteErrorLog(exe);
             }
         }
@@ -251,7 +252,7 @@ namespace BNCModel
                         // match can still clear the error flag.
                         if (printer[Constants.WorkOffline].ToString().ToLower().Equals
                             (Constants.True) ||
-                            printer[Constants.PrinterStatus].Equals(7))
+                            Convert.ToInt32(printer[Constants.PrinterStatus]) == 7)
                         {
                             BNCDataProvider.IsPrinterOnline = false;
                             BNCDataProvider.IsErrorOccured = true;
@@ -320,7 +321,7 @@ namespace BNCModel
                     {
                         if (printer[Constants.WorkOffline].ToString().ToLower().Equals
                             (Constants.True) ||
-                            printer[Constants.PrinterStatus].Equals(7))
+                            Convert.ToInt32(printer[Constants.PrinterStatus]) == 7)
                         {
                             BNCDataProvider.IsPrinterOnline = false;
                             BNCDataProvider.IsErrorOccured = true;

@@ -40,6 +40,11 @@ namespace WindowsInstaller
         /// Next record of the query, null when there is none.
         /// </summary>
         Record Fetch();
+
+        /// <summary>
+        /// Ends the query.
+        /// </summary>
+        void Close();
     }
 
     /// <summary>

@@ -198,10 +198,13 @@ namespace BNCModel.Utilities
         public const string TripleTwoA = "2222A";
         public const string ME = "ME";
         public const string NT3Point51 = "NT 3.51";
+        public const string NT4 = "NT 4.0";
         public const string Windows2000 = "2000";
         public const string WindowsXP = "XP";
         public const string Vista = "Vista";
         public const string Windows7 = "7";
+        public const string Windows8 = "8";
+        public const string Windows8Point1 = "8.1";
 
         #endregion Windows
 
