@@ -175,10 +175,11 @@ namespace PCConfigUtilityView
                 if (files.Count() != 0)
                 {
                     // Opens the first guide whose last '_'-separated name part contains the
-                    // culture name, e.g. Guide_en-US.pdf for en-US. With no match the index
-                    // throws, and the empty catch leaves the click with no effect, as it does for
-                    // a missing folder.
-                    Process.Start(_dirPath + files.Where(a => a.Name.Split('_').Last().Contains(AppResource.Culture.ToString())).Select(a => a.Name).ToList()[0]);
+                    // culture name, e.g. Guide_en-US.pdf for en-US; with no saved culture the
+                    // current UI culture, which the resources also fall back to. With no match
+                    // the index throws, and the empty catch leaves the click with no effect, as it
+                    // does for a missing folder.
+                    Process.Start(_dirPath + files.Where(a => a.Name.Split('_').Last().Contains((AppResource.Culture ?? CultureInfo.CurrentUICulture).ToString())).Select(a => a.Name).ToList()[0]);
                 }
 
             }

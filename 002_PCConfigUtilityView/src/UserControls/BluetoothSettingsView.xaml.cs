@@ -66,22 +66,23 @@ namespace PCConfigUtilityView.UserControls
         /// <param name="e"></param>
         private void txtPIN_PasswordChanged(object sender, RoutedEventArgs e)
         {         
-            // Both PasswordBoxes share this handler, so the sender's Name decides which view-model
-            // property gets updated.
+            // Both PasswordBoxes share this handler, so the sender's Name decides which property
+            // of this view's own view model gets updated.
+            var bluetoothSettingsViewModel = (BluetoothSettingsViewModel)DataContext;
             if (((PasswordBox)sender).Name == "txtConfirmPIN")
             {
-                _bluetoothSettingsViewModel.BluetoothReEnteredPIN = ((PasswordBox)sender).Password;
+                bluetoothSettingsViewModel.BluetoothReEnteredPIN = ((PasswordBox)sender).Password;
             }
             else if (((PasswordBox)sender).Name == "txtNewPIN")
             {
-                _bluetoothSettingsViewModel.BluetoothPIN = ((PasswordBox)sender).Password;
+                bluetoothSettingsViewModel.BluetoothPIN = ((PasswordBox)sender).Password;
                 // Changing the new PIN clears the confirmation box. That raises this handler again
                 // for txtConfirmPIN, which then sets BluetoothReEnteredPIN to empty.
                 txtConfirmPIN.Password = string.Empty;
             }
             else
             {
-                _bluetoothSettingsViewModel.BluetoothPIN = null;
+                bluetoothSettingsViewModel.BluetoothPIN = null;
             }
 
         }

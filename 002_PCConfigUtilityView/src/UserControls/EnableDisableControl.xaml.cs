@@ -11,11 +11,10 @@ namespace PCConfigUtilityView.UserControls
     public partial class EnableDisableControl : UserControl
     {
        /// <summary>
-       /// Static, so each new control instance overwrites these. The property-changed callback then
-       /// starts the storyboards of the last control created.
+       /// Each control's own storyboards, started by the property-changed callback of that control.
        /// </summary>
-       private static Storyboard _sb1;
-       private static Storyboard _sb2;
+       private Storyboard _sb1;
+       private Storyboard _sb2;
        public static readonly DependencyProperty IsMediaEnabledProperty;
 
        //Routed Event
@@ -119,12 +118,13 @@ namespace PCConfigUtilityView.UserControls
         {
             // A bool dependency property never yields a null NewValue, so in practice only the
             // type check filters anything here.
-            if (obj is EnableDisableControl && e.NewValue != null)
+            var control = obj as EnableDisableControl;
+            if (control != null && e.NewValue != null)
             {
                 if((bool)e.NewValue)
-                    _sb1.Begin();
+                    control._sb1.Begin();
                 else
-                    _sb2.Begin();
+                    control._sb2.Begin();
 
             }
         }

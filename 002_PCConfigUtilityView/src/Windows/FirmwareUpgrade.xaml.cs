@@ -78,15 +78,15 @@ namespace PCConfigUtilityView.Windows
         private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
             // Progress strictly between 0 and 100 means an upgrade is running. The user is warned,
-            // and the close is cancelled unless progress has reached 100 by the time the message
-            // box returns. At 0 or 100 the window closes freely.
+            // and the close goes ahead on Yes, or when progress has reached 100 by the time the
+            // message box returns. At 0 or 100 the window closes freely.
             if (_firmwareUpgradeViewModel.ProgressPercentage != 0 && _firmwareUpgradeViewModel.ProgressPercentage != 100)
             {
                 //  Display PopUP Message stating popup close will cancel firmware upgradation
-                ConfigUtilityRootViewModel.ShowMessageBox("Message_FWUpgradeCancellation", ImageType.Alert, ButtonsType.YesNo, false, null, null);
+                MessageBoxResult messageBoxResult = ConfigUtilityRootViewModel.ShowMessageBox("Message_FWUpgradeCancellation", ImageType.Alert, ButtonsType.YesNo, false, null, null);
 
                 //  Cancel The Popup close if NO/Close Button has been Pressed
-                if (_firmwareUpgradeViewModel.ProgressPercentage != 100) e.Cancel = true;
+                if (messageBoxResult != MessageBoxResult.Yes && _firmwareUpgradeViewModel.ProgressPercentage != 100) e.Cancel = true;
             }
         }
 
