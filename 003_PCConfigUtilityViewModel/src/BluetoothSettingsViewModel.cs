@@ -596,8 +596,9 @@ namespace PCConfigUtilityViewModel
             }
             catch (Exception ex)
             {
-                // Exceptions are logged and swallowed, so the completion handler sees no e.Error.
-                // It relies on BNCDataProvider.IsErrorOccured rather than e.Cancelled.
+                // Exceptions are logged and flagged as an error, as the completion handler relies
+                // on BNCDataProvider.IsErrorOccured rather than e.Error or e.Cancelled.
+                BNCDataProvider.IsErrorOccured = true;
                 BNCLog.WriteErrorLog(ex);
             }
         }

@@ -516,6 +516,8 @@ namespace PCConfigUtilityViewModel
             // until it is restored.
             if (Mouse.OverrideCursor != Cursors.Wait)
             {
+                // Apply never closes the application, whatever an earlier click left here.
+                _hasToShutTheApplication = false;
                 this.SavaAllDataIntoDevice();
             }
         }
@@ -528,9 +530,8 @@ namespace PCConfigUtilityViewModel
             try
             {
                 // Each tab either picks its apply workflow and clears its changed flag, or sets
-                // _hasToShutTheApplication and returns without starting a worker. Nothing in this
-                // class clears that flag once it is set, so the next completed workflow calls
-                // TurnOff.
+                // _hasToShutTheApplication and returns without starting a worker. OK sets that
+                // flag too and Apply clears it, so only OK's workflow calls TurnOff.
                 switch (CurrentTabOpend)
                 {
                     case "NetworkSettings":
@@ -698,6 +699,8 @@ namespace PCConfigUtilityViewModel
             }
             catch (Exception ex)
             {
+                // The completion handler then reports the failure instead of success.
+                BNCDataProvider.IsErrorOccured = true;
                 BNCLog.WriteErrorLog(ex);
             }
         }
@@ -724,9 +727,10 @@ namespace PCConfigUtilityViewModel
                         return;
                     }
 
-                    // Other error codes show this message and carry on, so the success and close
-                    // steps below still run.
+                    // Other error codes show this message and return too, so no success message
+                    // follows and the window stays open.
                     ShowMessageBox(Constants.MessageBNCNotPresent, ImageType.Information, ButtonsType.OK);
+                    return;
                 }
 
                 // ChangePINIsDone is set by the Bluetooth tab's Change PIN button and cleared only

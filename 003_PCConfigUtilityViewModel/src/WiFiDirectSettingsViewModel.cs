@@ -82,7 +82,7 @@ namespace PCConfigUtilityViewModel
             {
                 var worker = (BackgroundWorker)sender;
                 // The worker must be started with a ProgressProcessModel as its argument. Any
-                // other argument throws here and is logged, leaving e.Result unset.
+                // other argument throws here and is logged as an error, leaving e.Result unset.
                 var progressProcessModel = (ProgressProcessModel)e.Argument;
                 var result = 0;
                 foreach (var i in progressProcessModel)
@@ -119,6 +119,8 @@ namespace PCConfigUtilityViewModel
             }
             catch (Exception ex)
             {
+                // The completion handler then reports the failure instead of success.
+                BNCDataProvider.IsErrorOccured = true;
                 BNCLog.WriteErrorLog(ex);
             }
         }
@@ -269,7 +271,7 @@ namespace PCConfigUtilityViewModel
             try
             {
                 // ErrorLabelVisibility doubles as the name's validity flag. Apply needs a stored
-                // passkey, which only happens at 9 or more characters, plus a non-empty name that
+                // passkey, which only happens at 8 or more characters, plus a non-empty name that
                 // matched the pattern.
                 if (!string.IsNullOrEmpty(BNCDataProvider.PCWiFiDirectPassKey) &&
                    ErrorLabelVisibility == Visibility.Collapsed &&

@@ -32,8 +32,8 @@ namespace PCConfigUtilityViewModel
     public class WiFiSettingsViewModel : INotifyPropertyChanged
     {
         /// <summary>
-        /// Read by WorkerDoWork and CheckForError for CurrentStatus. It is replaced on each scan or
-        /// connect.
+        /// The workflow of the last scan or connect. WorkerDoWork and CheckForError read the static
+        /// ProgressProcessModel.CurrentStatus, not this field.
         /// </summary>
         public ProgressProcessModel ProgressProcessModel;
         /// <summary>
@@ -543,7 +543,7 @@ namespace PCConfigUtilityViewModel
                 BNCDataProvider.OtherPersonalSecurity = value;
 
                 if ((!PwdOPersonalNWPasskeyEnabled && !string.IsNullOrEmpty(TxtOPersonalNWName)) ||
-                    (_bncWiFiSecurityValidator.GetSecurityFromIndexAndValidatePasskey(PersonalSecurityTypeSelected, PersonalNWPasskey) &&
+                    (_bncWiFiSecurityValidator.GetSecurityFromIndexAndValidatePasskey(PersonalSecurityTypeSelected, OtherPersonalNWPasskey) &&
                      !string.IsNullOrEmpty(TxtOPersonalNWName)))
                 {
                     ConnectEnabled = true;
@@ -1238,9 +1238,9 @@ namespace PCConfigUtilityViewModel
                         var userstate = string.Format(Constants.InProgressOf, i, obj.ProgressValue);
                         objWorker.ReportProgress(progressPercentage, userstate);
 
-                        // Reads the ProgressProcessModel field, which the caller assigns after
-                        // StartProcess returns. These statuses are checked only when the worker
-                        // reports progress, which both workers here enable.
+                        // CurrentStatus is static, so this reads the status the workflow sets, not
+                        // the ProgressProcessModel field. These statuses are checked only when the
+                        // worker reports progress, which both workers here enable.
                         if (ProgressProcessModel.CurrentStatus == "Unable_To_Establish_Connection")
                         {
                             e.Cancel = true;
@@ -1272,8 +1272,9 @@ namespace PCConfigUtilityViewModel
             }
             catch (Exception comException)
             {
-                // Any exception is logged and swallowed. The completed handler then runs without
-                // an error and decides from BNCDataProvider.IsErrorOccured alone.
+                // Any exception is logged and flagged as an error, as the completed handler
+                // decides from BNCDataProvider.IsErrorOccured alone.
+                BNCDataProvider.IsErrorOccured = true;
                 BNCLog.WriteErrorLog(comException);
             }
         }
@@ -1438,8 +1439,8 @@ namespace PCConfigUtilityViewModel
                 ProgressProcessModel.CurrentWF = "PCConfigConnectWiFiWF";
                 BNCModelInitialization.BncDataProvider.ProgressProcessModel = null;
                 BNCModelInitialization.BncDataProvider.StartProcess(_workerConnect, out _output, out _progressValue);
-                // Assigned after StartProcess; WorkerDoWork and CheckForError read CurrentStatus
-                // from this field.
+                // Assigned after StartProcess; CurrentStatus itself is static, so the worker does
+                // not wait for this field.
                 ProgressProcessModel = BNCModelInitialization.BncDataProvider.ProgressProcessModel;
                 
             }
@@ -1877,7 +1878,7 @@ namespace PCConfigUtilityViewModel
 
                     // Grid rows are built from WiFiScanList in the same order, so the grid index
                     // addresses the matching scan entry.
-                    BNCDataProvider.CurrentSelectedWiFiList = (Dictionary<string, string>)BNCDataProvider.WiFiScanList[SelectedGridIndex];
+                    BNCDataProvider.CurrentSelectedWiFiList = (Dictionary<string, string>)BNCDataProvider.WiFiScanList[index];
                     DisplayRequiredGrid(BNCDataProvider.CurrentSelectedWiFiList["Network"]);
                     BNCDataProvider.OtherNetworkType = SelectedNetworkName = BNCDataProvider.CurrentSelectedWiFiList["SSID"];
 
