@@ -2,7 +2,6 @@ namespace BNCModel
 {
     using System;
     using System.Collections;
-    using System.Globalization;
     using System.ServiceProcess;
     using System.Threading;
     using Constants = BNCModel.Utilities.Constants;
