@@ -101,16 +101,16 @@ namespace BNCModel
         /// </summary>
         public byte[] GetResponse(int bytesToRead)
         {
-            byte[] PJLHeader = null;
+            byte[] response = null;
             try
             {
                 if (!BNCModelInitialization.GlobalSettingsProvider.IsSimulatorModeOn)
                 {
-                    PJLHeader = SyranexBidiHelper.ReadData(Constants.PrinterName, bytesToRead);
+                    response = SyranexBidiHelper.ReadData(Constants.PrinterName, bytesToRead);
                 }
                 else
                 {
-                    PJLHeader = SyranexBidiSimulatorHelper.ReadData(Constants.PrinterName, bytesToRead);
+                    response = SyranexBidiSimulatorHelper.ReadData(Constants.PrinterName, bytesToRead);
                 }
             }
             catch (Exception ex)
@@ -118,7 +118,7 @@ namespace BNCModel
                 BNCLog.WriteErrorLog(ex);
             }
 
-            return PJLHeader;
+            return response;
         }
     }
 }

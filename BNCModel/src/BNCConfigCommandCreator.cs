@@ -56,54 +56,54 @@ namespace BNCModel
                 {
                     // The length pass must classify each item the same way ParseRequest encodes
                     // it, or the sent length disagrees with the bytes that follow.
-                    for (int dataCount = 0; dataCount <= data.Count - 1; dataCount++)
+                    for (int dataIndex = 0; dataIndex <= data.Count - 1; dataIndex++)
                     {
                         int length = 0;
 
-                        if (data[dataCount].ToString().StartsWith(Constants.IP))
+                        if (data[dataIndex].ToString().StartsWith(Constants.IP))
                         {
                             // The result of Replace is discarded, so the item is unchanged; only
                             // the fixed length of 4 matters here.
-                            data[dataCount].ToString().Replace(Constants.IP, string.Empty); // For IP address total dataLength is 4
+                            data[dataIndex].ToString().Replace(Constants.IP, string.Empty); // For IP address total dataLength is 4
                             length = 4;
                             // One extra byte for the 31 that ParseRequest appends after the
                             // address.
-                            if (data[dataCount].ToString().EndsWith(Constants.ASCIIFor31)) // "US" SSID in Hex
+                            if (data[dataIndex].ToString().EndsWith(Constants.ASCIIFor31)) // "US" SSID in Hex
                             { 
                                 length++;
                             }
                         }
-                        else if (data[dataCount].ToString().StartsWith(Constants.Byte))
+                        else if (data[dataIndex].ToString().StartsWith(Constants.Byte))
                         {
                             // ParseRequest sends the number as a single byte, whatever its digits.
                             length = 1;
                         }
-                        else if (data[dataCount].ToString().EndsWith(Constants.ASCIIFor241)) // ASCII with 241
+                        else if (data[dataIndex].ToString().EndsWith(Constants.ASCIIFor241)) // ASCII with 241
                         {
-                            string dataContent = data[dataCount].ToString().Remove(data[dataCount].ToString().Length - 1);
+                            string dataContent = data[dataIndex].ToString().Remove(data[dataIndex].ToString().Length - 1);
                             length = encoding.GetBytes(dataContent).Length;
                             length++; //To take into account 241 coming after ascii \n
                         }
-                        else if (data[dataCount].ToString().EndsWith(Constants.ASCIIFor31)) // ASCII with 31 ascii \b
+                        else if (data[dataIndex].ToString().EndsWith(Constants.ASCIIFor31)) // ASCII with 31 ascii \b
                         {
-                            string dataContent = data[dataCount].ToString().Remove(data[dataCount].ToString().Length - 1);
+                            string dataContent = data[dataIndex].ToString().Remove(data[dataIndex].ToString().Length - 1);
                             length = encoding.GetBytes(dataContent).Length;
                             length++; //To take into account 31 coming after ascii \b
                         }
-                        else if (data[dataCount].ToString().StartsWith(Constants.FileSize))  // FileSize value to be sent as part of update firmware command
+                        else if (data[dataIndex].ToString().StartsWith(Constants.FileSize))  // FileSize value to be sent as part of update firmware command
                         {
                             // Sent as a 4 byte Int32 by ParseRequest.
                             length += 4; // For file size length is 4
                         }
-                        else if (data[dataCount].ToString().Contains(Constants.PrivateMode))
+                        else if (data[dataIndex].ToString().Contains(Constants.PrivateMode))
                         {
                             length += 1; // For Private Mode value
                         }
-                        else if (data[dataCount].ToString().Contains(Constants.PublicMode))
+                        else if (data[dataIndex].ToString().Contains(Constants.PublicMode))
                         {
                             length += 1; // For Public Mode value
                         }
-                        else if (data[dataCount].ToString().ToLower().Equals(Constants.TrueString.ToLower()) || data[dataCount].ToString().ToLower().Equals(Constants.FalseString.ToLower()))
+                        else if (data[dataIndex].ToString().ToLower().Equals(Constants.TrueString.ToLower()) || data[dataIndex].ToString().ToLower().Equals(Constants.FalseString.ToLower()))
                         {
                             // True or false, in any case, becomes a single 1 or 0 byte.
                             length = 1;
@@ -112,7 +112,7 @@ namespace BNCModel
                         {
                             // UTF-8 length, matching the UTF-8 bytes ParseRequest writes for plain
                             // text.
-                            length = encoding.GetBytes(data[dataCount].ToString()).Length;
+                            length = encoding.GetBytes(data[dataIndex].ToString()).Length;
                         }
 
                         TotalLengthExcludesHeader = TotalLengthExcludesHeader + length;
@@ -123,12 +123,10 @@ namespace BNCModel
                 // A file path takes priority; fileAlreadyLoaded is ignored when both are given.
                 if (fileNeeedsToTransfer != null)
                 {
-                    int fileSize = 0;
                     // ReadFileData returns an empty array on failure, so a missing file adds
                     // nothing to the length.
                     fileData = ReadFileData(fileNeeedsToTransfer);
-                    fileSize = fileData.Length;
-                    TotalLengthExcludesHeader = TotalLengthExcludesHeader + fileSize;
+                    TotalLengthExcludesHeader = TotalLengthExcludesHeader + fileData.Length;
                 }
                 else if (fileAlreadyLoaded != null)
                 {
@@ -137,7 +135,7 @@ namespace BNCModel
                 }
 
                 // 2 bytes for header = 0x421B not included in the total length
-                short header = (("0x421B".StartsWith("0x") ? short.Parse("0x421B".Substring(2), NumberStyles.HexNumber) : short.Parse("0x421B", NumberStyles.HexNumber)));
+                short header = (("0x421B".StartsWith(Constants.ZeroX) ? short.Parse("0x421B".Substring(2), NumberStyles.HexNumber) : short.Parse("0x421B", NumberStyles.HexNumber)));
                 // Stored as a short so ParseRequest writes exactly 2 bytes; BitConverter order is
                 // little endian on Windows, so 0x421B goes out as 1B 42.
                 _request.Add(header);
@@ -152,8 +150,8 @@ namespace BNCModel
                 {
                     // Accepts the code with or without a 0x prefix; "0x1100" parses to 4352 and is
                     // sent as 00 11.
-                    short commandBytes = (command.ToString().StartsWith("0x") ? short.Parse(command.Substring(2), NumberStyles.HexNumber) : short.Parse(command, NumberStyles.HexNumber));
-                    _request.Add(commandBytes);
+                    short commandCode = (command.ToString().StartsWith(Constants.ZeroX) ? short.Parse(command.Substring(2), NumberStyles.HexNumber) : short.Parse(command, NumberStyles.HexNumber));
+                    _request.Add(commandCode);
                 }
 
                 returnValue = this.ParseRequest(data, fileData);
@@ -179,19 +177,19 @@ namespace BNCModel
             try
             {
                 // FileMode.Open throws if the file does not exist, which lands in the catch.
-                BinaryReader fileStream = new BinaryReader(File.Open(filePath, FileMode.Open));
+                BinaryReader reader = new BinaryReader(File.Open(filePath, FileMode.Open));
                 int iterator = 0;
 
                 // The cast to int limits files to int.MaxValue bytes.
-                int dataLength = (int)fileStream.BaseStream.Length;
+                int dataLength = (int)reader.BaseStream.Length;
                 data = new byte[dataLength];
                 while (iterator < dataLength)
                 {
-                    data[iterator] = fileStream.ReadByte();
+                    data[iterator] = reader.ReadByte();
                     iterator++;
                 }
 
-                fileStream.Close();
+                reader.Close();
             }
             catch (Exception ex)
             {
@@ -214,18 +212,18 @@ namespace BNCModel
             {
                 stream.Position = 0;
                 // Access the file using binary reader
-                BinaryReader fileStream = new BinaryReader(stream);
-                int dataLength = (int)fileStream.BaseStream.Length;
+                BinaryReader reader = new BinaryReader(stream);
+                int dataLength = (int)reader.BaseStream.Length;
                 data = new byte[dataLength];
                 int iterator = 0;
                 while (iterator < dataLength)
                 {
-                    data[iterator] = fileStream.ReadByte();
+                    data[iterator] = reader.ReadByte();
                     iterator++;
                 }
 
                 // Closing the reader also closes the caller's MemoryStream.
-                fileStream.Close();
+                reader.Close();
             }
             catch (Exception ex)
             {
@@ -248,13 +246,13 @@ namespace BNCModel
             {
                 if (_request != null)
                 {
-                    List<byte> tempBytes = new List<byte>();
+                    List<byte> requestBytes = new List<byte>();
                     var encoding = new UTF8Encoding();
                     // Packet layout: 2 byte header, 4 byte length, 2 byte command, then data
                     // bytes, then file bytes.
-                    tempBytes.AddRange(BitConverter.GetBytes(Convert.ToInt16(_request[0])).Select(a => a).ToList());
-                    tempBytes.AddRange(BitConverter.GetBytes(Convert.ToInt32(_request[1])).Select(a => a).ToList());
-                    tempBytes.AddRange(BitConverter.GetBytes(Convert.ToInt16(_request[2])).Select(a => a).ToList());
+                    requestBytes.AddRange(BitConverter.GetBytes(Convert.ToInt16(_request[0])).Select(a => a).ToList());
+                    requestBytes.AddRange(BitConverter.GetBytes(Convert.ToInt32(_request[1])).Select(a => a).ToList());
+                    requestBytes.AddRange(BitConverter.GetBytes(Convert.ToInt16(_request[2])).Select(a => a).ToList());
 
                     if (data != null && data.Count > 0)
                     {
@@ -264,23 +262,23 @@ namespace BNCModel
                         {
                             if (dataContent.ToLower().Equals(Constants.TrueString.ToLower()))
                             {
-                                tempBytes.Add(1);
+                                requestBytes.Add(1);
                             }
                             else if (dataContent.ToLower().Equals(Constants.FalseString.ToLower()))
                             {
-                                tempBytes.Add(0);
+                                requestBytes.Add(0);
                             }
                             else if (dataContent.StartsWith(Constants.IP))
                             {
                                 if (dataContent.EndsWith(Constants.ASCIIFor31)) // "US" ssid in Hex
                                 {
                                     var tempDataContent = dataContent.Remove(dataContent.Length - 1);
-                                    tempBytes.AddRange(IPAddress.Parse(tempDataContent.Remove(0, 2)).GetAddressBytes().Reverse().ToArray()); // This will remove the leading 00 value in the address.
-                                    tempBytes.Add(31);
+                                    requestBytes.AddRange(IPAddress.Parse(tempDataContent.Remove(0, 2)).GetAddressBytes().Reverse().ToArray()); // This will remove the leading 00 value in the address.
+                                    requestBytes.Add(31);
                                 }
                                 else
                                 {
-                                    tempBytes.AddRange(IPAddress.Parse(dataContent.Remove(0, 2)).GetAddressBytes().Reverse().ToArray()); // This will remove the leading 00 value in the address.
+                                    requestBytes.AddRange(IPAddress.Parse(dataContent.Remove(0, 2)).GetAddressBytes().Reverse().ToArray()); // This will remove the leading 00 value in the address.
                                 }
                             }
                             else if (dataContent.StartsWith(Constants.Byte))
@@ -288,58 +286,58 @@ namespace BNCModel
                                 // Drops the first 4 characters; values above 255 throw in
                                 // Convert.ToByte and fail the whole request.
                                 var byteValue = short.Parse(dataContent.Remove(0, 4), CultureInfo.InvariantCulture);
-                                tempBytes.Add(Convert.ToByte(byteValue));
+                                requestBytes.Add(Convert.ToByte(byteValue));
                             }
                             else if (dataContent.EndsWith(Constants.ASCIIFor241))
                             {
                                 var tempDataContent = dataContent.Remove(dataContent.Length - 1);
-                                tempBytes.AddRange(encoding.GetBytes(tempDataContent)); //ASCII original value
-                                tempBytes.Add(241);
+                                requestBytes.AddRange(encoding.GetBytes(tempDataContent)); //ASCII original value
+                                requestBytes.Add(241);
                             }
                             else if (dataContent.EndsWith(Constants.ASCIIFor31))
                             {
                                 var tempDataContent = dataContent.Remove(dataContent.Length - 1);
-                                tempBytes.AddRange(encoding.GetBytes(tempDataContent)); //ASCII original value
-                                tempBytes.Add(31);
+                                requestBytes.AddRange(encoding.GetBytes(tempDataContent)); //ASCII original value
+                                requestBytes.Add(31);
                             }
                             else if (dataContent.StartsWith(Constants.FileSize))
                             {
                                 // Drops the first 8 characters and sends the rest as a 4 byte
                                 // little endian Int32, so 1024 becomes 00 04 00 00.
                                 var filesizeData = int.Parse(dataContent.Remove(0, 8), CultureInfo.InvariantCulture);
-                                tempBytes.AddRange(BitConverter.GetBytes(filesizeData));
+                                requestBytes.AddRange(BitConverter.GetBytes(filesizeData));
                             }
                             else if (dataContent.Contains(Constants.PrivateMode) == true)
                             {
                                 // Private mode is encoded as 0 and public mode as 1.
-                                tempBytes.Add(0);
+                                requestBytes.Add(0);
                             }
                             else if (dataContent.Contains(Constants.PublicMode) == true)
                             {
-                                tempBytes.Add(1);
+                                requestBytes.Add(1);
                             }
                             else
                             {
-                                tempBytes.AddRange(encoding.GetBytes(dataContent));
+                                requestBytes.AddRange(encoding.GetBytes(dataContent));
                             }
                         }
                     }
 
                     if (fileData != null && fileData.Count() > 0)
                     {
-                        tempBytes.AddRange(fileData);
+                        requestBytes.AddRange(fileData);
                     }
 
-                    request = new byte[tempBytes.Count];
-                    tempBytes.CopyTo(request);
+                    request = new byte[requestBytes.Count];
+                    requestBytes.CopyTo(request);
 
                     // The whole packet, file bytes included, is logged in hex, so large files make
                     // large log entries.
                     StringBuilder stringRequest = new StringBuilder();
                     stringRequest.Append("Request: ");
-                    foreach (byte request_item in tempBytes)
+                    foreach (byte requestByte in requestBytes)
                     {
-                        stringRequest.Append(request_item.ToString("X2"));
+                        stringRequest.Append(requestByte.ToString("X2"));
                         stringRequest.Append(" ");
                     }
 

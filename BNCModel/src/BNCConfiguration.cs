@@ -144,7 +144,7 @@ namespace BNCModel
                                 // Statuses 0x04 and 0x69 are flagged as error 2 for every command
                                 // except 0x0000 and 0x180C. Those two handle such statuses in
                                 // their own branches.
-                                if ((command != "0x0000" && command != "0x180C") && ((int)parsedResponse[0] == 0x04 || (int)parsedResponse[0] == 0x69))
+                                if ((command != "0x0000" && command != "0x180C") && ((int)parsedResponse[0] == (int)Constants.BPSResponseStatus.UnsupportedCommand || (int)parsedResponse[0] == 0x69))
                                 {
                                     BNCDataProvider.IsErrorOccured = true;
                                     BNCDataProvider.Errorcode = 2;
@@ -193,7 +193,7 @@ namespace BNCModel
         public byte[] RecieveFirstResponse(string command, bool isRequestSendSuccess, ArrayList data, int delayTime)
         {
             byte[] firstResponse = new byte[0];
-            DateTime d1 = DateTime.Now;
+            DateTime nextReadTime = DateTime.Now;
             // The deadline comes from BPSWaitTime, so GetWaitingTime must run first. A wait of 0
             // allows exactly one read.
             DateTime endTime = DateTime.Now.AddSeconds(this.BPSWaitTime);
@@ -204,13 +204,13 @@ namespace BNCModel
                 this.IsRetryCompleted = false;
                 do
                 {
-                    DateTime d2 = DateTime.Now;
-                    // This paces polls so each read starts no earlier than the schedule in d1. d1
+                    DateTime now = DateTime.Now;
+                    // This paces polls so each read starts no earlier than the schedule in nextReadTime. nextReadTime
                     // advances by delayTime seconds per pass. With delayTime 5, reads happen at
                     // about 0, 5, 10 seconds from the start.
-                    if (d2 < d1)
+                    if (now < nextReadTime)
                     {
-                        Thread.Sleep(d1 - d2);
+                        Thread.Sleep(nextReadTime - now);
                     }
 
                     firstResponse = this.BncCommunicator.GetResponse(bpsUpToStausLength);
@@ -221,13 +221,13 @@ namespace BNCModel
                         // the command is neither 0x1000 nor 0x1800, it becomes "0x00" plus byte 7.
                         // Otherwise it is byte 7 then byte 6. For example, bytes 6 = 0x08 and 7 =
                         // 0x10 give "0x1008".
-                        string command1 = firstResponse[7] == 0 ? Constants.ZeroX + Constants.ZeroZero + BitConverter.ToString(firstResponse, 6, 1).Replace(Constants.Hyphen, string.Empty) : (firstResponse[6] == 0 && command != "0x1000" && command != "0x1800" ? Constants.ZeroX + Constants.ZeroZero + BitConverter.ToString(firstResponse, 7, 1).Replace(Constants.Hyphen, string.Empty) : Constants.ZeroX + BitConverter.ToString(firstResponse, 7, 1).Replace(Constants.Hyphen, string.Empty) + BitConverter.ToString(firstResponse, 6, 1).Replace(Constants.Hyphen, string.Empty));
+                        string echoedCommand = firstResponse[7] == 0 ? Constants.ZeroX + Constants.ZeroZero + BitConverter.ToString(firstResponse, 6, 1).Replace(Constants.Hyphen, string.Empty) : (firstResponse[6] == 0 && command != "0x1000" && command != "0x1800" ? Constants.ZeroX + Constants.ZeroZero + BitConverter.ToString(firstResponse, 7, 1).Replace(Constants.Hyphen, string.Empty) : Constants.ZeroX + BitConverter.ToString(firstResponse, 7, 1).Replace(Constants.Hyphen, string.Empty) + BitConverter.ToString(firstResponse, 6, 1).Replace(Constants.Hyphen, string.Empty));
 
                         // A reply is only accepted when it starts with bytes 27, 66. Anything else
                         // is discarded and the poll continues.
                         if (firstResponse[0] == 27 && firstResponse[1] == 66)
                         {
-                            if (command1 == command)
+                            if (echoedCommand == command)
                             {
                                 BNCDataProvider.IsErrorOccured = false;
                                 // The whole seconds left of the wait, e.g. 90 of a 120 second wait.
@@ -244,8 +244,8 @@ namespace BNCModel
                                 // This retries the match using the plain byte 7 then byte 6 order.
                                 // It catches commands whose echoed low byte is zero, such as
                                 // 0x1000 or 0x1800.
-                                command1 = Constants.ZeroX + BitConverter.ToString(firstResponse, 7, 1).Replace(Constants.Hyphen, string.Empty) + BitConverter.ToString(firstResponse, 6, 1).Replace(Constants.Hyphen, string.Empty);
-                                if (command1 == command)
+                                echoedCommand = Constants.ZeroX + BitConverter.ToString(firstResponse, 7, 1).Replace(Constants.Hyphen, string.Empty) + BitConverter.ToString(firstResponse, 6, 1).Replace(Constants.Hyphen, string.Empty);
+                                if (echoedCommand == command)
                                 {
                                     BNCDataProvider.IsErrorOccured = false;
                                     this.RemainingTime = (int)endTime.Subtract(DateTime.Now).TotalSeconds;
@@ -282,7 +282,7 @@ namespace BNCModel
 
                     // A delayTime of zero makes the loop poll back to back with no sleep until
                     // endTime.
-                    d1 = d1.AddSeconds(delayTime);
+                    nextReadTime = nextReadTime.AddSeconds(delayTime);
                 } while (DateTime.Now <= endTime);
             }
             catch (Exception ex)
@@ -1278,7 +1278,7 @@ namespace BNCModel
                     case "0x0000":
                         do
                         {
-                            var firstDummyResponse = new byte[0];
+                            var retryFirstResponse = new byte[0];
                             switch (responseStatus)
                             {
 
@@ -1310,17 +1310,17 @@ namespace BNCModel
                                     // if the printer keeps asking for a retry.
                                     if (this.SendRequest(command, data, null))
                                     {
-                                        firstDummyResponse = this.RecieveFirstResponse(command, true, null, 5);
+                                        retryFirstResponse = this.RecieveFirstResponse(command, true, null, 5);
                                     }
 
                                     // If the resend or the poll produced nothing, the previous
                                     // parsedResponse, which is empty, is returned.
-                                    if (firstDummyResponse == null || firstDummyResponse.Length == 0)
+                                    if (retryFirstResponse == null || retryFirstResponse.Length == 0)
                                     {
                                         break;
                                     }
 
-                                    parsedResponse = this.RecieveRemainingResponse(firstDummyResponse, command, data);
+                                    parsedResponse = this.RecieveRemainingResponse(retryFirstResponse, command, data);
                                     break;
 
                                 case (int)(Constants.BPSResponseStatus.ImproperParam):
