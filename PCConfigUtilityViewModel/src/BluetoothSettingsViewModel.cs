@@ -392,13 +392,13 @@ namespace PCConfigUtilityViewModel
             set
             {
                 _bluetoothReEnteredPIN = value;
-                long num;
+                long parsedPIN;
                 // While typing, the confirmation is flagged only when it cannot become the PIN: it
                 // is not numeric, it is longer than the PIN, or it is not contained in it. With
                 // PIN "1234", "12" and "23" pass, while "125" and "12345" are flagged. Count() is
                 // called on both value and BluetoothPIN, so both are expected to be non-null here;
                 // OnClickCancel sets BluetoothPIN before this property.
-                if ((!string.IsNullOrEmpty(value) && !long.TryParse(value, out num))
+                if ((!string.IsNullOrEmpty(value) && !long.TryParse(value, out parsedPIN))
                     || (value.Count() > BluetoothPIN.Count() || (value.Count() <= BluetoothPIN.Count() && !BluetoothPIN.Contains(value))))
                 {
                     MessageDifferentBTPINVisibility = Visibility.Visible;
@@ -440,8 +440,8 @@ namespace PCConfigUtilityViewModel
                 }
                 else
                 {
-                    long num;
-                    if (!string.IsNullOrEmpty(value) && !long.TryParse(value, out num))
+                    long parsedPIN;
+                    if (!string.IsNullOrEmpty(value) && !long.TryParse(value, out parsedPIN))
                     {
                         MessageInvalidBTPINVisibility = Visibility.Visible;
                         ConfirmPINEnabled = false;

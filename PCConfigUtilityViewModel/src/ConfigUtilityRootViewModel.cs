@@ -921,8 +921,8 @@ namespace PCConfigUtilityViewModel
                     case "BluetoothSettings":
                         if (IsBluetoothDataChanged)
                         {
-                            MessageBoxResult messageBoxResult3 = ShowMessageBox(Constants.MessageExitWithoutSave, ImageType.Information, ButtonsType.YesNo);
-                            if (messageBoxResult3 == MessageBoxResult.No || messageBoxResult3 == MessageBoxResult.Cancel)
+                            MessageBoxResult bluetoothMessageBoxResult = ShowMessageBox(Constants.MessageExitWithoutSave, ImageType.Information, ButtonsType.YesNo);
+                            if (bluetoothMessageBoxResult == MessageBoxResult.No || bluetoothMessageBoxResult == MessageBoxResult.Cancel)
                             {
                                 return;
                             }

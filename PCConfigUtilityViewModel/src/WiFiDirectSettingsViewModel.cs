@@ -22,7 +22,7 @@ namespace PCConfigUtilityViewModel
         private readonly ConfigUtilityRootViewModel _configUtilityRootViewModel;
         private BackgroundWorker _worker;
         private string _output;
-        private string _bncSerialNumber;
+        private string _wifiDirectSSID;
         private string _wifiDirectPassword;
         /// <summary>
         /// Overwritten by the out value of StartProcess.
@@ -85,13 +85,13 @@ namespace PCConfigUtilityViewModel
                 // other argument throws here and is logged as an error, leaving e.Result unset.
                 var progressProcessModel = (ProgressProcessModel)e.Argument;
                 var result = 0;
-                foreach (var i in progressProcessModel)
+                foreach (var progress in progressProcessModel)
                 {
                     if (worker.CancellationPending)
                     {
                         e.Cancel = true;
                         // On a stop, the result holds the last step reached.
-                        result = i;
+                        result = progress;
                         e.Result = result;
                         break;
                     }
@@ -101,7 +101,7 @@ namespace PCConfigUtilityViewModel
                     if (BNCDataProvider.IsErrorOccured)
                     {
                         e.Cancel = true;
-                        result = i;
+                        result = progress;
                         e.Result = result;
                         break;
                     }
@@ -109,11 +109,11 @@ namespace PCConfigUtilityViewModel
                     {
                         // The float casts avoid integer division, which would give 0 until the
                         // last step. Example: step 3 of 12 reports 25.
-                        var percentageComplete = (int)((float)i / (float)progressProcessModel.ProgressValue * 100);
-                        var message = string.Format(Constants.InProgressOf, i, progressProcessModel.ProgressValue);
+                        var percentageComplete = (int)((float)progress / (float)progressProcessModel.ProgressValue * 100);
+                        var message = string.Format(Constants.InProgressOf, progress, progressProcessModel.ProgressValue);
                         worker.ReportProgress(percentageComplete, message);
                     }
-                    result = i;
+                    result = progress;
                 }
                 e.Result = result;
             }
@@ -236,23 +236,23 @@ namespace PCConfigUtilityViewModel
 
         public string BNCSerialNumber
         {
-            get { return _bncSerialNumber; }
+            get { return _wifiDirectSSID; }
 
             set
             {
-                _bncSerialNumber = value;
+                _wifiDirectSSID = value;
                 NotifyPropertyChanged("BNCSerialNumber");
                 // An empty name is not shown as an error, but ValidateToEnableApply still keeps
                 // Apply disabled for it.
                 var alphaRegex = new Regex(Constants.PrinterNameExp);
 
-                if (!string.IsNullOrEmpty(_bncSerialNumber) && alphaRegex.IsMatch(_bncSerialNumber))
+                if (!string.IsNullOrEmpty(_wifiDirectSSID) && alphaRegex.IsMatch(_wifiDirectSSID))
                 {
                     // Only a name matching Constants.PrinterNameExp is written to the provider.
                     BNCDataProvider.PCWiFiDirectSSID = value;
                     ErrorLabelVisibility = Visibility.Collapsed;
                 }
-                else if (!string.IsNullOrEmpty(_bncSerialNumber) && !alphaRegex.IsMatch(_bncSerialNumber))
+                else if (!string.IsNullOrEmpty(_wifiDirectSSID) && !alphaRegex.IsMatch(_wifiDirectSSID))
                 {
                     BNCDataProvider.PCWiFiDirectSSID = null;
                     ErrorLabelVisibility = Visibility.Visible;
