@@ -130,12 +130,12 @@ namespace BNCModel
                 string strSelectedLanguage = BNCModelInitialization.GlobalSettingsProvider.SelectedLanguage;// Get the selected language
                 // The manual and lang.ini are taken from a subfolder named after the selected
                 // language, so a language without its own folder makes the copy throw.
-                string sourceFileName = Constants.ApplicationDir + Constants.BACKSLASHInstallerPreRequisites + "\\BNCConfigAppForBTOnlySKU\\" + strSelectedLanguage + "\\";
-                File.Copy(sourceFileName + Constants.BNCUserManual, productInstallationPath + Constants.BNCUserManual, true);
+                string languageFolder = Constants.ApplicationDir + Constants.BACKSLASHInstallerPreRequisites + "\\BNCConfigAppForBTOnlySKU\\" + strSelectedLanguage + "\\";
+                File.Copy(languageFolder + Constants.BNCUserManual, productInstallationPath + Constants.BNCUserManual, true);
 
 
                 // Copy lang.ini //
-                File.Copy(sourceFileName + Constants.Lang, productInstallationPath + Constants.Lang, true);
+                File.Copy(languageFolder + Constants.Lang, productInstallationPath + Constants.Lang, true);
                 return true;
 
             }
@@ -239,13 +239,13 @@ namespace BNCModel
         public bool KillPCConfigProcessIfRunning()
         {
             BNCLog.WriteLogMsg("inside KillPCConfigProcessIfRunning");
-            Process[] pname = Process.GetProcesses();
+            Process[] processes = Process.GetProcesses();
 
-            foreach (Process myproc in from myProc in pname
-                                       where myProc.ProcessName == Constants.PCConfigApp
-                                       select myProc)
+            foreach (Process process in from candidate in processes
+                                        where candidate.ProcessName == Constants.PCConfigApp
+                                        select candidate)
             {
-                myproc.Kill();
+                process.Kill();
                 return true;
             }
 
@@ -264,11 +264,11 @@ namespace BNCModel
             {
                 // An empty product code is still passed to msiexec when no matching product is
                 // registered.
-                string uninstallStringCommand = GetProductCode();
+                string productCode = GetProductCode();
                 BNCLog.WriteLogMsg("BNCConfigAppForBTOnlySKURegistryPath registryKey= " + registryKey);
                 Process msiexecProcess = new Process();
                 msiexecProcess.StartInfo.FileName = Constants.Msiexec;
-                msiexecProcess.StartInfo.Arguments = Constants.BNCConfigAppSilentInstallation + Constants.CommandSeparation + uninstallStringCommand + Constants.CommandSeparation + Constants.BNCConfigAppUIOption;
+                msiexecProcess.StartInfo.Arguments = Constants.BNCConfigAppSilentInstallation + Constants.CommandSeparation + productCode + Constants.CommandSeparation + Constants.BNCConfigAppUIOption;
                 msiexecProcess.Start();
                 msiexecProcess.WaitForExit();
             }
@@ -276,11 +276,11 @@ namespace BNCModel
             registryBBConfigKey = Registry.CurrentUser.OpenSubKey("Software\\Syranex Corporation");
             if (registryBBConfigKey != null)
             {
-                string uninstallStringCommand = GetProductCode();
+                string productCode = GetProductCode();
                 BNCLog.WriteLogMsg("BNCConfigAppRegistryPath registryKey= " + registryBBConfigKey);
                 Process msiexecProcess = new Process();
                 msiexecProcess.StartInfo.FileName = Constants.Msiexec;
-                msiexecProcess.StartInfo.Arguments = Constants.BNCConfigAppSilentInstallation + Constants.CommandSeparation + uninstallStringCommand + Constants.CommandSeparation + Constants.BNCConfigAppUIOption;
+                msiexecProcess.StartInfo.Arguments = Constants.BNCConfigAppSilentInstallation + Constants.CommandSeparation + productCode + Constants.CommandSeparation + Constants.BNCConfigAppUIOption;
                 msiexecProcess.Start();
                 msiexecProcess.WaitForExit();
             }

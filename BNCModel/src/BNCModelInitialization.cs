@@ -67,7 +67,7 @@ namespace BNCModel
         }
 
         [DllImport("kernel32.dll", EntryPoint = "IsWow64Process")]
-        public static extern bool IsWow64Process(IntPtr hProcess, out bool lpSystemInfo);
+        public static extern bool IsWow64Process(IntPtr hProcess, out bool wow64Process);
 
         /// <summary>
         /// Sets the OS type and the matching Bonjour installer; the IsWow64Process return value is
@@ -98,17 +98,17 @@ namespace BNCModel
 
         private static string GetCurrentWindowsOS()
         {
-            var OSInfo = System.Environment.OSVersion;
-            var Version = System.Environment.OSVersion.Version;
+            var osInfo = System.Environment.OSVersion;
+            var osVersion = System.Environment.OSVersion.Version;
             string currentWindowsOS = string.Empty;
 
-            switch (OSInfo.Platform)
+            switch (osInfo.Platform)
             {
                 case PlatformID.Win32Windows:
                     {
                         // Minor 0, 10 and 90 map to 95, 98 and ME; any other minor leaves the name
                         // empty.
-                        switch (Version.Minor)
+                        switch (osVersion.Minor)
                         {
                             case 0:
                                 {
@@ -118,7 +118,7 @@ namespace BNCModel
 
                             case 10:
                                 {
-                                    if (Version.Revision.ToString(CultureInfo.InvariantCulture) == Constants.TripleTwoA)
+                                    if (osVersion.Revision.ToString(CultureInfo.InvariantCulture) == Constants.TripleTwoA)
                                     {
                                         currentWindowsOS = Constants.NightEightSE;
                                     }
@@ -144,7 +144,7 @@ namespace BNCModel
                     {
                         // Major 6 is Vista, 7, 8 or 8.1 by its minor; majors 10 and above leave
                         // the name empty.
-                        switch (Version.Major)
+                        switch (osVersion.Major)
                         {
                             case 3:
                                 {
@@ -160,13 +160,13 @@ namespace BNCModel
 
                             case 5:
                                 {
-                                    currentWindowsOS = Version.Minor == 0 ? Constants.Windows2000 : Constants.WindowsXP;
+                                    currentWindowsOS = osVersion.Minor == 0 ? Constants.Windows2000 : Constants.WindowsXP;
                                     break;
                                 }
 
                             case 6:
                                 {
-                                    currentWindowsOS = Version.Minor == 0 ? Constants.Vista : Version.Minor == 1 ? Constants.Windows7 : Version.Minor == 2 ? Constants.Windows8 : Constants.Windows8Point1;
+                                    currentWindowsOS = osVersion.Minor == 0 ? Constants.Vista : osVersion.Minor == 1 ? Constants.Windows7 : osVersion.Minor == 2 ? Constants.Windows8 : Constants.Windows8Point1;
                                     break;
                                 }
                         }
@@ -180,7 +180,7 @@ namespace BNCModel
             if (!string.IsNullOrEmpty(currentWindowsOS))
             {
                 currentWindowsOS = Constants.Windows + currentWindowsOS;
-                BNCLog.WriteLogMsg("GetCurrentWindowsOS(): Current OS= " + OSInfo.VersionString);
+                BNCLog.WriteLogMsg("GetCurrentWindowsOS(): Current OS= " + osInfo.VersionString);
             }
 
             // Runs even when the OS name is empty, so the Bonjour installer path is always set.

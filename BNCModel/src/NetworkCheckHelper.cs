@@ -155,7 +155,7 @@ namespace BNCModel
         /// <returns></returns>
         public IPAddress GetNetworkAddress(IPAddress ipAddress, IPAddress subnetMask)
         {
-            Byte[] broadcastAddress = null;
+            Byte[] networkAddressBytes = null;
             if (subnetMask != null || object.Equals(subnetMask, Constants.ZeroIPAddress) == false)
             {
                 BNCLog.WriteLogMsg("GetNetworkAddress:IPAddress=" + ipAddress);
@@ -172,18 +172,18 @@ namespace BNCModel
                     if (ipAdressBytes.Length != subnetMaskBytes.Length)
                         BNCLog.WriteLogMsg("Lengths of IP address and subnet mask do not match.");
 
-                    broadcastAddress = new byte[ipAdressBytes.Length];
-                    for (int i = 0; i < broadcastAddress.Length; i++)
+                    networkAddressBytes = new byte[ipAdressBytes.Length];
+                    for (int i = 0; i < networkAddressBytes.Length; i++)
                     {
-                        broadcastAddress[i] = (byte)(ipAdressBytes[i] & (subnetMaskBytes[i]));
+                        networkAddressBytes[i] = (byte)(ipAdressBytes[i] & (subnetMaskBytes[i]));
                     }
                 }
-                BNCLog.WriteLogMsg("GetNetworkAddress:BroadcastAddress=" + broadcastAddress);
+                BNCLog.WriteLogMsg("GetNetworkAddress:BroadcastAddress=" + networkAddressBytes);
             }
 
             // Null comes back only when the mask was null, and callers comparing networks must
             // allow for it.
-            return broadcastAddress == null ? null : new System.Net.IPAddress(broadcastAddress);
+            return networkAddressBytes == null ? null : new System.Net.IPAddress(networkAddressBytes);
         }
 
         /// <summary>
@@ -270,7 +270,7 @@ namespace BNCModel
                 {
                     try
                     {
-                        reply = ping.Send(address, 1000, sendBuffer, pingOptions);
+                        reply = ping.Send(address, Constants.Second, sendBuffer, pingOptions);
                         if (null != reply)
                         {
                             switch (reply.Status)

@@ -107,8 +107,8 @@ namespace BNCModel
             try
             {
                 // Connect to the WMI namespace scope for printers on the local machine
-                ManagementScope oMs = new ManagementScope(ManagementPath.DefaultPath);
-                oMs.Connect();
+                ManagementScope managementScope = new ManagementScope(ManagementPath.DefaultPath);
+                managementScope.Connect();
 
                 //Querying the local computer Printers
                 // a ManagementObjectSearcher to query 
@@ -121,19 +121,19 @@ namespace BNCModel
                 //returns the matched in a collection
                 ManagementClass managementClass = new ManagementClass(Constants.Win32Printer);
                 ManagementObjectSearcher searcher =
-                    new ManagementObjectSearcher(oMs, query);
+                    new ManagementObjectSearcher(managementScope, query);
 
                 using (ManagementObjectCollection printers = managementClass.GetInstances())
                 {
                     // The match is case-insensitive because both sides are lowered. A printer
                     // whose Name is null throws here, and the catch below only logs it.
-                    var detail = from det in printers.Cast<ManagementObject>()
-                                 where det != null
-                                 let str = det[Constants.Name].ToString().ToLower()
-                                 where str.Equals(Constants.PrinterName.ToLower())
-                                 select det;
+                    var matchingPrinters = from candidate in printers.Cast<ManagementObject>()
+                                           where candidate != null
+                                           let candidateName = candidate[Constants.Name].ToString().ToLower()
+                                           where candidateName.Equals(Constants.PrinterName.ToLower())
+                                           select candidate;
 
-                    foreach (ManagementObject printer in detail)
+                    foreach (ManagementObject printer in matchingPrinters)
                     {
                         // PortName is overwritten for every printer inspected. If none is on USB,
                         // it keeps the port of the last match checked.
@@ -168,8 +168,8 @@ namespace BNCModel
                 // list keeps the entries added before it.
                 BNCDataProvider.PrinterList = new Dictionary<string, string>();
                 // Connect to the WMI namespace scope for printers on the local machine
-                ManagementScope oMs = new ManagementScope(ManagementPath.DefaultPath);
-                oMs.Connect();
+                ManagementScope managementScope = new ManagementScope(ManagementPath.DefaultPath);
+                managementScope.Connect();
 
                 //Querying the local computer Printers
                 // a ManagementObjectSearcher to query 
@@ -182,24 +182,24 @@ namespace BNCModel
                 //returns the matched in a collection
                 ManagementClass managementClass = new ManagementClass(Constants.Win32Printer);
                 ManagementObjectSearcher searcher =
-                    new ManagementObjectSearcher(oMs, query);
+                    new ManagementObjectSearcher(managementScope, query);
                 using (ManagementObjectCollection printers = managementClass.GetInstances())
                 {
                     // A printer is listed when WorkOffline is false, or when PrinterStatus equals
                     // 7, which Win32_Printer reports as offline.
-                    foreach (var grp in
+                    foreach (var onlinePrinter in
                         from printer in printers.Cast<ManagementObject>()
                         where printer[Constants.WorkOffline].ToString().ToLower().Equals
                         (Constants.False) || printer[Constants.PrinterStatus].Equals(7)
                         select printer)
                     {
-                        BNCDataProvider.PortName = (string) grp.GetPropertyValue(Constants.PortName);
+                        BNCDataProvider.PortName = (string) onlinePrinter.GetPropertyValue(Constants.PortName);
                         if (BNCDataProvider.PortName.Contains(Constants.USB))
                         {
                             // The key is the printer name and the value is its driver name. Add
                             // throws if the same name appears twice.
-                            BNCDataProvider.PrinterList.Add(grp[Constants.Name].ToString(),
-                                grp[Constants.DriverName].ToString());
+                            BNCDataProvider.PrinterList.Add(onlinePrinter[Constants.Name].ToString(),
+                                onlinePrinter[Constants.DriverName].ToString());
                         }
                     }
                 }
@@ -221,8 +221,8 @@ namespace BNCModel
             try
             {
                 // Connect to the WMI namespace scope for printers on the local machine
-                ManagementScope oMs = new ManagementScope(ManagementPath.DefaultPath);
-                oMs.Connect();
+                ManagementScope managementScope = new ManagementScope(ManagementPath.DefaultPath);
+                managementScope.Connect();
 
                 //Querying the local computer Printers
                 // a ManagementObjectSearcher to query 
@@ -233,19 +233,19 @@ namespace BNCModel
                 // ManagementObjectSearcher searches through all the managed objects in the 
                 //ManagementScope, fit the spec of the given query and then 
                 //returns the matched in a collection
-                ManagementObjectSearcher searcher = new ManagementObjectSearcher(oMs, query);
+                ManagementObjectSearcher searcher = new ManagementObjectSearcher(managementScope, query);
 
                 ManagementClass managementClass = new ManagementClass(Constants.Win32Printer);
                 using (ManagementObjectCollection printers = managementClass.GetInstances())
                 {
                     // The match is by printer Name, compared case-insensitively.
-                    var detail = from det in printers.Cast<ManagementObject>()
-                                 where det != null
-                                 let str = det[Constants.Name].ToString().ToLower()
-                                 where str.Equals(printerName.ToLower())
-                                 select det;
+                    var matchingPrinters = from candidate in printers.Cast<ManagementObject>()
+                                           where candidate != null
+                                           let candidateName = candidate[Constants.Name].ToString().ToLower()
+                                           where candidateName.Equals(printerName.ToLower())
+                                           select candidate;
 
-                    foreach (ManagementObject printer in detail)
+                    foreach (ManagementObject printer in matchingPrinters)
                     {
                         // A printer is treated as offline when WorkOffline is true or
                         // PrinterStatus is 7. In that case the loop goes on, so a later online USB
@@ -291,8 +291,8 @@ namespace BNCModel
             try
             {
                 // Connect to the WMI namespace scope for printers on the local machine
-                ManagementScope oMs = new ManagementScope(ManagementPath.DefaultPath);
-                oMs.Connect();
+                ManagementScope managementScope = new ManagementScope(ManagementPath.DefaultPath);
+                managementScope.Connect();
 
                 //Querying the local computer Printers
                 // a ManagementObjectSearcher to query 
@@ -303,7 +303,7 @@ namespace BNCModel
                 // ManagementObjectSearcher searches through all the managed objects in the 
                 //ManagementScope, fit the spec of the given query and then 
                 //returns the matched in a collection
-                ManagementObjectSearcher searcher = new ManagementObjectSearcher(oMs, query);
+                ManagementObjectSearcher searcher = new ManagementObjectSearcher(managementScope, query);
 
                 ManagementClass managementClass = new ManagementClass(Constants.Win32Printer);
                 using (ManagementObjectCollection printers = managementClass.GetInstances())
@@ -311,13 +311,13 @@ namespace BNCModel
                     // This method matches on DriverName, not Name, so several printers can match.
                     // Offline ones met earlier set the error flag, and a later online USB printer
                     // clears it.
-                    var detail = from det in printers.Cast<ManagementObject>()
-                                 where det != null
-                                 let str = det[Constants.DriverName].ToString().ToLower()
-                                 where str.Equals(printerName.ToLower())
-                                 select det;
+                    var matchingPrinters = from candidate in printers.Cast<ManagementObject>()
+                                           where candidate != null
+                                           let candidateDriverName = candidate[Constants.DriverName].ToString().ToLower()
+                                           where candidateDriverName.Equals(printerName.ToLower())
+                                           select candidate;
 
-                    foreach (ManagementObject printer in detail)
+                    foreach (ManagementObject printer in matchingPrinters)
                     {
                         if (printer[Constants.WorkOffline].ToString().ToLower().Equals
                             (Constants.True) ||
@@ -475,7 +475,7 @@ namespace BNCModel
                 port.Put(putOptions);
                 // The call pauses 1 s after saving the port, before the printer that refers to it
                 // is created.
-                Thread.Sleep(1000);
+                Thread.Sleep(Constants.Second);
                 BNCLog.WriteLogMsg("AddPrinter(): Port Created as below");
                 BNCLog.WriteLogMsg("AddPrinter():Port Name=" + port[Constants.Name]);
                 BNCLog.WriteLogMsg("AddPrinter():HostAddress=" + port["HostAddress"]);
@@ -501,8 +501,7 @@ namespace BNCModel
             {
                 // This uses the static OManagementScope, while AddPort and AddWiFiDirectPort build
                 // their classes without an explicit scope.
-                var classInstance = new ManagementClass(OManagementScope, managementPath, null);
-                return classInstance;
+                return new ManagementClass(OManagementScope, managementPath, null);
             }
             catch (Exception exe)
             {

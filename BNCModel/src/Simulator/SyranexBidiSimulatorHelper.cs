@@ -248,7 +248,7 @@ namespace BNCModel.Simulator
             var none = new byte[0];
             List<string> texts = Texts(data);
             bool isFlag = data.Length == 1 && data[0] <= 1;
-            bool flag = isFlag && data[0] == 1;
+            bool flagValue = isFlag && data[0] == 1;
             bool isText = texts.Count > 0 && texts[0].Length > 0;
 
             switch (command)
@@ -298,7 +298,7 @@ namespace BNCModel.Simulator
                 case 0x0800:
                     return new[] { Convert.ToByte(_isBluetoothEnabled) };
                 case 0x0801:
-                    _isBluetoothEnabled = isFlag ? flag : _isBluetoothEnabled;
+                    _isBluetoothEnabled = isFlag ? flagValue : _isBluetoothEnabled;
                     break;
                 case 0x0802:
                     return Ascii(_bluetoothName);
@@ -325,12 +325,12 @@ namespace BNCModel.Simulator
                 case 0x0810:
                     return new[] { Convert.ToByte(_isBluetoothEncryption) };
                 case 0x0811:
-                    _isBluetoothEncryption = isFlag ? flag : _isBluetoothEncryption;
+                    _isBluetoothEncryption = isFlag ? flagValue : _isBluetoothEncryption;
                     break;
                 case 0x1000:
                     return new[] { Convert.ToByte(_isWiFiEnabled) };
                 case 0x1001:
-                    _isWiFiEnabled = isFlag ? flag : _isWiFiEnabled;
+                    _isWiFiEnabled = isFlag ? flagValue : _isWiFiEnabled;
                     _connectedNetwork = _isWiFiEnabled ? _connectedNetwork : null;
                     break;
                 case 0x1008:
@@ -359,7 +359,7 @@ namespace BNCModel.Simulator
                 case 0x1100:
                     return new[] { Convert.ToByte(_isWiFiDirectEnabled) };
                 case 0x1101:
-                    _isWiFiDirectEnabled = isFlag ? flag : _isWiFiDirectEnabled;
+                    _isWiFiDirectEnabled = isFlag ? flagValue : _isWiFiDirectEnabled;
                     break;
                 case 0x1102:
                     return new[] { _wifiDirectMode, Separator }.Concat(_wifiDirectIP).Concat(new[] { Separator })
@@ -381,7 +381,7 @@ namespace BNCModel.Simulator
                 case 0x1800:
                     return new[] { Convert.ToByte(_isEthernetEnabled) };
                 case 0x1801:
-                    _isEthernetEnabled = isFlag ? flag : _isEthernetEnabled;
+                    _isEthernetEnabled = isFlag ? flagValue : _isEthernetEnabled;
                     break;
                 case 0x1802:
                     return IPSettings();
@@ -401,7 +401,7 @@ namespace BNCModel.Simulator
                 case 0x1804:
                     return BitConverter.GetBytes((ushort)(_isDHCPEnabled ? 1 : 0));
                 case 0x1805:
-                    _isDHCPEnabled = isFlag ? flag : _isDHCPEnabled;
+                    _isDHCPEnabled = isFlag ? flagValue : _isDHCPEnabled;
                     break;
                 case 0x1808:
                     return _dns;
@@ -505,7 +505,7 @@ namespace BNCModel.Simulator
         private static byte[] ConnectedDetails()
         {
             List<string> fields = _connectedNetwork ?? new List<string> { string.Empty, string.Empty, string.Empty };
-            return Encoding.UTF8.GetBytes((_connectedNetwork == null ? "0" : Constants.Connected) + "," +
+            return Encoding.UTF8.GetBytes((_connectedNetwork == null ? "0" : Constants.Connected) + Constants.CommaString +
                 string.Concat(fields.Select(field => field + (char)Separator)));
         }
     }
