@@ -63,7 +63,7 @@ namespace BNCModel
                         Array.Reverse(responseSequence);
                     }
 
-                    responseStatus = (int)BitConverter.ToInt16(responseSequence, 0);
+                    responseStatus = BitConverter.ToInt16(responseSequence, 0);
 
                     _parsedResponse.Add(responseStatus);
                     
@@ -212,23 +212,23 @@ namespace BNCModel
                     // Each byte becomes one char, with no encoding. The fields are split on ASCII
                     // 31 in the order mode, IP, SSID and passkey, so fewer than four fields
                     // throws.
-                    string[] bytesToString = (new string(decodedArray)).Split(Constants.ASCIIFor31Char);
+                    string[] settingsFields = (new string(decodedArray)).Split(Constants.ASCIIFor31Char);
                     // Field 1 is overwritten with the address made from response bytes 2-5.
                     // BitConverter.ToUInt32 reads only the first 4 of the 10 bytes taken. Getting
                     // bytes and reversing them undoes the host-order read, so the address keeps
                     // wire order. This assumes field 0 takes exactly one byte plus its ASCII 31
                     // separator.
-                    bytesToString[1] = (new IPAddress(
+                    settingsFields[1] = (new IPAddress(
                         (BitConverter.GetBytes(BitConverter.ToUInt32(
                         response.Skip(2).Take(10).ToArray<byte>()
                         , 0)).Reverse()).ToArray<byte>())).ToString();
 
                     // The mode is parsed with the invariant culture, and text that is not a number
                     // throws.
-                    BNCDataProvider.WiFiDirectMode = Int16.Parse(bytesToString[0], CultureInfo.InvariantCulture);
-                    BNCDataProvider.BPSWiFiDirectIPAddress = IPAddress.Parse(bytesToString[1]);
-                    BNCDataProvider.BNCWiFiDirectSSID = bytesToString[2];
-                    BNCDataProvider.BNCWiFiDirectPassKey = bytesToString[3];
+                    BNCDataProvider.WiFiDirectMode = Int16.Parse(settingsFields[0], CultureInfo.InvariantCulture);
+                    BNCDataProvider.BPSWiFiDirectIPAddress = IPAddress.Parse(settingsFields[1]);
+                    BNCDataProvider.BNCWiFiDirectSSID = settingsFields[2];
+                    BNCDataProvider.BNCWiFiDirectPassKey = settingsFields[3];
 
                     this._parsedResponse.Add(BNCDataProvider.WiFiDirectMode);
                     this._parsedResponse.Add(BNCDataProvider.BPSWiFiDirectIPAddress);
@@ -463,8 +463,8 @@ namespace BNCModel
                     // The list is replaced on every call, so a reply that throws partway through
                     // leaves it partly filled.
                     BNCDataProvider.ConnectedSSIDList = new Dictionary<string, string>();
-                    string str1 = string.Empty;
-                    string[] bytesToString = new string[0];
+                    string responseText = string.Empty;
+                    string[] connectedFields = new string[0];
 
 
                     BNCLog.WriteLogMsg("ParseGetWiFiSettingsCommandResponse() Starts");
@@ -474,14 +474,14 @@ namespace BNCModel
 
                     for (int counter = 0; counter <= response.Length - 1; counter++)
                     {
-                        str1 = str1 + Convert.ToChar((response[counter]));
+                        responseText = responseText + Convert.ToChar((response[counter]));
 
                     }
 
                      // The reply is read one char per byte. EAP replies and all other replies are
                      // split differently, and which layout applies depends on whether command
                      // 0x1019 is supported and on the firmware version.
-                     if (str1.Contains(Constants.EAP))
+                     if (responseText.Contains(Constants.EAP))
                      {
                       // If 0x1019 is not supported, the first four comma fields are kept and the
                       // credentials after them are split on the ASCII 241 character. The four
@@ -490,43 +490,43 @@ namespace BNCModel
                       if(!CompatibleConfigCommandsModel.IsMethodCompatibleForCurrentVersion("0x1019"))
                        {
 
-                         string[] str3 = str1.Split(Constants.CommaChar);
+                         string[] commaFields = responseText.Split(Constants.CommaChar);
 
                          
                          /*
                          <Connected Status>,<SSID>,<Network Authentication Type>,<Authentication Type>,[<Credential 1>],[<Credential 2>], [<Credential 3>]
-                         str1 = "1,TestSSID,EAP,“EAP-PEAP-MSCHAP-V2”,abcd,xyzw,1234"
+                         responseText = "1,TestSSID,EAP,“EAP-PEAP-MSCHAP-V2”,abcd,xyzw,1234"
                          1,ABDC,EAP,“EAP-PEAP-MSCHAP-V2”,WifiDemo,TestPassword,”
                          */
                      
-                         str1 = str1.Remove(0, str3[0].Length + str3[1].Length + str3[2].Length + str3[3].Length);
-                         str1 = str1.Remove(0, 4);
+                         responseText = responseText.Remove(0, commaFields[0].Length + commaFields[1].Length + commaFields[2].Length + commaFields[3].Length);
+                         responseText = responseText.Remove(0, 4);
 
-                       // If no ASCII 241 is present, bytesToString stays empty, and the seven Adds
+                       // If no ASCII 241 is present, connectedFields stays empty, and the seven Adds
                        // below throw. That exception is logged and swallowed by this method's
                        // catch.
-                       if (str1.Contains(Constants.ASCIIFor241Char))
+                       if (responseText.Contains(Constants.ASCIIFor241Char))
                        {
-                         string[] str4 = str1.Split(Constants.ASCIIFor241Char);
+                         string[] credentialFields = responseText.Split(Constants.ASCIIFor241Char);
 
                          //Converting to Array..
-                         bytesToString = new string[str4.Length + 3];
+                         connectedFields = new string[credentialFields.Length + 3];
 
-                          for (int Index = 0; Index <= 3; Index++)
+                          for (int fieldIndex = 0; fieldIndex <= 3; fieldIndex++)
                           {
-                           bytesToString[Index] = str3[Index];
+                           connectedFields[fieldIndex] = commaFields[fieldIndex];
                           }
 
-                           for (int Index = 4; Index <= bytesToString.Length - 1; Index++)
+                           for (int fieldIndex = 4; fieldIndex <= connectedFields.Length - 1; fieldIndex++)
                            {
-                           bytesToString[Index] = str4[Index - 4];
+                           connectedFields[fieldIndex] = credentialFields[fieldIndex - 4];
                            }
                         }
                       }
 
                       else
                       {
-                       string[] str3 = str1.Split(Constants.CommaChar);
+                       string[] commaFields = responseText.Split(Constants.CommaChar);
 
                       /*
                       <Connected Status>,<SSID>,<Network Authentication Type>,<Authentication Type>,[<Credential 1>],[<Credential 2>], [<Credential 3>]
@@ -534,47 +534,47 @@ namespace BNCModel
                       Eg: "1,ABDC,EAP,”EAP-PEAP-MSCHAP-V2”,7769666944656D6F,5465737450617373776F7264,"
                       Decoded Response : "1,WifiDemo,EAP,”EAP-PEAP-MSCHAP-V2”,TestPassword,abcd,xyzw,1234 "
                       */
-                      str1 = str1.Remove(0, str3[0].Length);
+                      responseText = responseText.Remove(0, commaFields[0].Length);
                       // Only the connected status and its comma are removed. The rest is split on
                       // ASCII 31, so commas inside EAP fields survive.
-                      str1 = str1.Remove(0, 1);
+                      responseText = responseText.Remove(0, 1);
                      
 
                         //Syntax for each Record: <SSID nullchar [<NetworkAuthenticationType> placheholder character][UserName>][<AuthenticaitonType>][<Password Placehloder>]
                         //Fields after the connected status are separated by the ASCII 31 character, because an EAP entry may itself contain commas.
 
-                        if (str1.Contains(Constants.ASCIIFor31Char))
+                        if (responseText.Contains(Constants.ASCIIFor31Char))
                         {
 
-                         string[] str4 = str1.Split(Constants.ASCIIFor31Char);
+                         string[] fieldsAfterStatus = responseText.Split(Constants.ASCIIFor31Char);
 
                    
                           //Converting to Array.
-                          bytesToString = new string[str4.Length];
-                          bytesToString[0] = str3[0];
+                          connectedFields = new string[fieldsAfterStatus.Length];
+                          connectedFields[0] = commaFields[0];
 
-                          //Writing the remaining fields from bytestoString[1]
-                       for (int Index = 1; Index <= bytesToString.Length - 1; Index++)
+                          //Writing the remaining fields from connectedFields[1]
+                       for (int fieldIndex = 1; fieldIndex <= connectedFields.Length - 1; fieldIndex++)
                        {
-                        bytesToString[Index] = str4[Index - 1];
+                        connectedFields[fieldIndex] = fieldsAfterStatus[fieldIndex - 1];
                        }
                      }
 
                       }//End of If-Else
 
                         //1,SSID,EAP_PEAP_WPAV2/EAP_PEAP_MSCHAP_V2
-                        BNCDataProvider.ConnectedSSIDList.Add("ConnectedStatus", bytesToString[0]);
-                        BNCDataProvider.ConnectedSSIDList.Add("SSID", bytesToString[1]);
-                        BNCDataProvider.ConnectedSSIDList.Add("NetworkAutehnticationType", bytesToString[2]);
-                        BNCDataProvider.ConnectedSSIDList.Add("AuthenticaitonType", bytesToString[3]);
-                        BNCDataProvider.ConnectedSSIDList.Add("UserName", bytesToString[4]);
-                        BNCDataProvider.ConnectedSSIDList.Add("Password", bytesToString[5]);
-                        BNCDataProvider.ConnectedSSIDList.Add("Private_Key_Password", bytesToString[6]);
+                        BNCDataProvider.ConnectedSSIDList.Add("ConnectedStatus", connectedFields[0]);
+                        BNCDataProvider.ConnectedSSIDList.Add("SSID", connectedFields[1]);
+                        BNCDataProvider.ConnectedSSIDList.Add("NetworkAutehnticationType", connectedFields[2]);
+                        BNCDataProvider.ConnectedSSIDList.Add("AuthenticaitonType", connectedFields[3]);
+                        BNCDataProvider.ConnectedSSIDList.Add("UserName", connectedFields[4]);
+                        BNCDataProvider.ConnectedSSIDList.Add("Password", connectedFields[5]);
+                        BNCDataProvider.ConnectedSSIDList.Add("Private_Key_Password", connectedFields[6]);
  
-                        BNCLog.WriteLogMsg("Connected SSID = " + bytesToString[1] + " " + bytesToString[0]);
-                        BNCLog.WriteLogMsg("Connected NetworkAutehnticationType = " + bytesToString[2]);
-                        BNCLog.WriteLogMsg("Connected AuthenticaitonType = " + bytesToString[3]);
-                        BNCLog.WriteLogMsg("Connected UserName = " + bytesToString[1] + " " + bytesToString[4]);
+                        BNCLog.WriteLogMsg("Connected SSID = " + connectedFields[1] + " " + connectedFields[0]);
+                        BNCLog.WriteLogMsg("Connected NetworkAutehnticationType = " + connectedFields[2]);
+                        BNCLog.WriteLogMsg("Connected AuthenticaitonType = " + connectedFields[3]);
+                        BNCLog.WriteLogMsg("Connected UserName = " + connectedFields[1] + " " + connectedFields[4]);
                         BNCLog.WriteLogMsg("Connected Password = ********");
                         BNCLog.WriteLogMsg("Connected PrivateKeyPassword = ********");
 
@@ -588,51 +588,51 @@ namespace BNCModel
                        // on commas.
                        if (BNCDataProvider.FirmwareVersion > Constants.FWVersionSupportedScanlistAndGetWiFiDetailsCommaSeparator)
                        {
-                          string[] str3 = str1.Split(Constants.CommaChar);
-                          if (str1.Contains(Constants.ASCIIFor31Char))
+                          string[] commaFields = responseText.Split(Constants.CommaChar);
+                          if (responseText.Contains(Constants.ASCIIFor31Char))
                            {
-                            str1 = str1.Remove(0, str3[0].Length);
-                            str1 = str1.Remove(0, 1);
-                            string[] str4 = str1.Split(Constants.ASCIIFor31Char);
+                            responseText = responseText.Remove(0, commaFields[0].Length);
+                            responseText = responseText.Remove(0, 1);
+                            string[] fieldsAfterStatus = responseText.Split(Constants.ASCIIFor31Char);
 
                             //Converting to Array.
-                            bytesToString = new string[str4.Length];
-                            bytesToString[0] = str3[0];
+                            connectedFields = new string[fieldsAfterStatus.Length];
+                            connectedFields[0] = commaFields[0];
 
-                            //Writing the PSK to bytestoString[1]
-                            for (int Index = 1; Index <= bytesToString.Length - 1; Index++)
+                            //Writing the PSK to connectedFields[1]
+                            for (int fieldIndex = 1; fieldIndex <= connectedFields.Length - 1; fieldIndex++)
                             {
-                             bytesToString[Index] = str4[Index - 1];
+                             connectedFields[fieldIndex] = fieldsAfterStatus[fieldIndex - 1];
                            }
                           }
                          else
                          {
-                          bytesToString = str1.Split(Constants.CommaChar);
+                          connectedFields = responseText.Split(Constants.CommaChar);
                          }
 
                        }
 
                       else
                        {
-                       bytesToString = str1.Split(Constants.CommaChar);
+                       connectedFields = responseText.Split(Constants.CommaChar);
                        }
 
 
                        //1,SSID,EAP_PEAP_WPAV2/EAP_PEAP_MSCHAP_V2
-                       BNCDataProvider.ConnectedSSIDList.Add("ConnectedStatus", bytesToString[0]);
-                       BNCDataProvider.ConnectedSSIDList.Add("SSID", bytesToString[1]);
-                       BNCDataProvider.ConnectedSSIDList.Add("NetworkAutehnticationType", bytesToString[2]);
+                       BNCDataProvider.ConnectedSSIDList.Add("ConnectedStatus", connectedFields[0]);
+                       BNCDataProvider.ConnectedSSIDList.Add("SSID", connectedFields[1]);
+                       BNCDataProvider.ConnectedSSIDList.Add("NetworkAutehnticationType", connectedFields[2]);
 
                       // In firmware version 118 we will not have PSK. So don't do this.
-                      if ((bytesToString.Length - 1) > 2)
+                      if ((connectedFields.Length - 1) > 2)
                        {
-                        BNCDataProvider.ConnectedSSIDList.Add("PassKey", bytesToString[3]);
+                        BNCDataProvider.ConnectedSSIDList.Add("PassKey", connectedFields[3]);
                        }
 
-                       BNCLog.WriteLogMsg("Connected SSID = " + bytesToString[1] + bytesToString[0]);
-                       BNCLog.WriteLogMsg("Connected NetworkAutehnticationType = " + bytesToString[2]);
+                       BNCLog.WriteLogMsg("Connected SSID = " + connectedFields[1] + connectedFields[0]);
+                       BNCLog.WriteLogMsg("Connected NetworkAutehnticationType = " + connectedFields[2]);
 
-                      if ((bytesToString.Length - 1) > 2)
+                      if ((connectedFields.Length - 1) > 2)
                        {
                         BNCLog.WriteLogMsg("Connected PassKey = ********");
                        }
@@ -767,7 +767,7 @@ namespace BNCModel
             private ArrayList ParseGetSSIDCommandResponse(byte[] response)
             {
                 Dictionary<Dictionary<string, string>, int> wifiList = new Dictionary<Dictionary<string, string>, int>();
-                string[] parsedResponse;
+                string[] scanListFields;
 
                 try
                 {
@@ -790,36 +790,35 @@ namespace BNCModel
                     // Firmware at or below the comma-separator version splits the scan list on
                     // commas. Newer firmware splits on ASCII 31, so SSIDs that contain commas stay
                     // whole.
-                    parsedResponse = (new string(decodedArray)).Split((BNCDataProvider.FirmwareVersion <= Constants.FWVersionSupportedScanlistAndGetWiFiDetailsCommaSeparator) ? Constants.CommaChar : Constants.ASCIIFor31Char);
-                    for (int index = 0; index <= parsedResponse.Length - 1; index++)
+                    scanListFields = (new string(decodedArray)).Split((BNCDataProvider.FirmwareVersion <= Constants.FWVersionSupportedScanlistAndGetWiFiDetailsCommaSeparator) ? Constants.CommaChar : Constants.ASCIIFor31Char);
+                    for (int index = 0; index <= scanListFields.Length - 1; index++)
                     {
-                        BNCLog.WriteLogMsg("List< from device = " + parsedResponse[index]);
+                        BNCLog.WriteLogMsg("List< from device = " + scanListFields[index]);
                     }
                     // The first field is the network count, and it sets how many records the
                     // filters read. If the count is larger than the fields actually sent, the
                     // filters throw an index error.
-                    BNCDataProvider.WiFiListCount = Convert.ToInt16(parsedResponse[0]);
+                    BNCDataProvider.WiFiListCount = Convert.ToInt16(scanListFields[0]);
                     // This drops the count field, so the records start at index 0. Take(Length)
                     // has no effect here.
-                    parsedResponse = parsedResponse.Take(parsedResponse.Length).Skip(1).ToArray();
+                    scanListFields = scanListFields.Take(scanListFields.Length).Skip(1).ToArray();
 
 
                     // The enterprise filter is chosen by an exact match on the firmware version.
                     // Every other version uses the filter that keeps EAP networks.
                     if (BNCDataProvider.FirmwareVersion.Equals(Constants.FWVersionNotSupportedEnterPrise))
                     {
-                        FilterDataFWVersionNotSupportedEnterPrise(parsedResponse, wifiList);
+                        FilterDataFWVersionNotSupportedEnterPrise(scanListFields, wifiList);
                     }
 
                     else
                     {
-                        FilterDataFWVersionSupportedEnterPrise(parsedResponse, wifiList);
+                        FilterDataFWVersionSupportedEnterPrise(scanListFields, wifiList);
                     }
 
                     // Networks are ordered by RSSI, highest first. Each key is a separate
                     // dictionary instance, so equal RSSI values never collide.
-                    var items = from pair in wifiList orderby pair.Value descending select pair;
-                    wifiList = items.ToDictionary(x => x.Key, x => x.Value);
+                    wifiList = (from pair in wifiList orderby pair.Value descending select pair).ToDictionary(x => x.Key, x => x.Value);
                     BNCDataProvider.WiFiScanList = new ArrayList(wifiList.Keys);
                     BNCLog.WriteLogMsg("WiFIScanlistCount = " + BNCDataProvider.WiFiListCount);
                     BNCLog.WriteLogMsg("WiFiScanList Details " + BNCDataProvider.WiFiScanList.ToArray());
@@ -840,8 +839,8 @@ namespace BNCModel
             /// This function filter data's if current firmware version not supported enterprise command
             /// </summary>
             /// <param name="formatedList"></param>
-            /// <param name="tempData"></param>
-            private static void FilterDataFWVersionNotSupportedEnterPrise(string[] formatedList, Dictionary<Dictionary<string, string>, int> tempData)
+            /// <param name="wifiList"></param>
+            private static void FilterDataFWVersionNotSupportedEnterPrise(string[] formatedList, Dictionary<Dictionary<string, string>, int> wifiList)
             {
                 //New firmware, WiFiList contains PrimaryKey Combination
                 for (int index = 0; index <= BNCDataProvider.WiFiListCount - 1; index++)
@@ -857,9 +856,9 @@ namespace BNCModel
                             eachRecordCount] : formatedList[eachRecordCount]);
                     }
 
-                    foreach (KeyValuePair<string, string> key in wifiProperties)
+                    foreach (KeyValuePair<string, string> property in wifiProperties)
                     {
-                        BNCLog.WriteLogMsg(key.Key + "=" + key.Value);
+                        BNCLog.WriteLogMsg(property.Key + "=" + property.Value);
                     }
 
                     // Field 8 is the security text. WEP, PSK and open networks are rewritten into
@@ -908,7 +907,7 @@ namespace BNCModel
 
                     // This uses the "RSSI" key by name, not a WiFiList index. An RSSI that is not
                     // numeric or does not fit in 16 bits throws.
-                    tempData.Add(wifiProperties, Convert.ToInt16(wifiProperties["RSSI"]));
+                    wifiList.Add(wifiProperties, Convert.ToInt16(wifiProperties["RSSI"]));
                 }
             }
 
@@ -916,8 +915,8 @@ namespace BNCModel
             /// This function filter data's if current firmware version supported enterprise command
             /// </summary>
             /// <param name="formatedList"></param>
-            /// <param name="tempData"></param>
-            private static void FilterDataFWVersionSupportedEnterPrise(string[] formatedList, Dictionary<Dictionary<string, string>, int> tempData)
+            /// <param name="wifiList"></param>
+            private static void FilterDataFWVersionSupportedEnterPrise(string[] formatedList, Dictionary<Dictionary<string, string>, int> wifiList)
             {
                 //New firmware, WiFiList contains PrimaryKey Combination
                 for (int index = 0; index <= BNCDataProvider.WiFiListCount - 1; index++)
@@ -930,9 +929,9 @@ namespace BNCModel
                             eachRecordCount] : formatedList[eachRecordCount]);
                     }
                     
-                    foreach (KeyValuePair<string, string> key in wifiProperties)
+                    foreach (KeyValuePair<string, string> property in wifiProperties)
                     {
-                        BNCLog.WriteLogMsg(key.Key + "=" + key.Value);
+                        BNCLog.WriteLogMsg(property.Key + "=" + property.Value);
                     }
 
                     if (wifiProperties[Constants.WiFiList[8]].Contains(Constants.WEP)
@@ -978,7 +977,7 @@ namespace BNCModel
                     }
 
 
-                    tempData.Add(wifiProperties, Convert.ToInt16(wifiProperties["RSSI"]));
+                    wifiList.Add(wifiProperties, Convert.ToInt16(wifiProperties["RSSI"]));
                 }
             }
 
@@ -1275,15 +1274,15 @@ namespace BNCModel
             /// <param name="response"></param>
             private void ParseBPSReadyCommandResponse(byte[] response)
             {
-                int errorCount = 0;
+                int zeroByteCount = 0;
 
                 try
                 {
-                    foreach (byte byt in response)
+                    foreach (byte responseByte in response)
                     {
-                        if (byt == 0)
+                        if (responseByte == 0)
                         {
-                            errorCount++;
+                            zeroByteCount++;
                         }
 
                     }
@@ -1291,7 +1290,7 @@ namespace BNCModel
                     // Only a reply made entirely of zero bytes counts as an error and sets error
                     // code 2. An empty reply also meets this, because zero matches zero. A reply
                     // with any nonzero byte is parsed field by field.
-                    if (errorCount == response.Length)
+                    if (zeroByteCount == response.Length)
                     {
                         BNCDataProvider.IsErrorOccured = true;
                         BNCDataProvider.Errorcode = 2;
@@ -1304,12 +1303,12 @@ namespace BNCModel
                         // which differs from the big-endian status in ParseGenericResponse.
                         ushort SKUid = BitConverter.ToUInt16(response.Take(2).ToArray<byte>(), 0);
 
-                        string val;
+                        string skuModelName;
 
-                        Constants.SKUModels.TryGetValue(SKUid, out val);
+                        Constants.SKUModels.TryGetValue(SKUid, out skuModelName);
 
                         // An SKU id missing from the table still takes index 1, as an empty name.
-                        _parsedResponse.Add(val ?? string.Empty);
+                        _parsedResponse.Add(skuModelName ?? string.Empty);
 
                         _parsedResponse.Add(BitConverter.ToUInt16(response.Skip(2)
                             .Take(2).ToArray<byte>(), 0));                       
