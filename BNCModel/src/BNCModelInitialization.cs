@@ -73,7 +73,7 @@ namespace BNCModel
         /// Sets the OS type and the matching Bonjour installer; the IsWow64Process return value is
         /// not checked, so a failed call leaves the flag false and selects Win32.
         /// </summary>
-        public static void IsWow64Process1()
+        public static void SetWindowsOSTypeAndBonjourSetupFile()
         {
             bool isWow64;
             IsWow64Process(Process.GetCurrentProcess().Handle, out isWow64);
@@ -184,7 +184,7 @@ namespace BNCModel
             }
 
             // Runs even when the OS name is empty, so the Bonjour installer path is always set.
-            IsWow64Process1();
+            SetWindowsOSTypeAndBonjourSetupFile();
             return currentWindowsOS;
         }
 

@@ -1,6 +1,6 @@
 /*
  * A stand-in for the one kernel32.dll entry point that the model reaches on every start under
- * Mono: IsWow64Process (BNCModelInitialization.IsWow64Process1). BNCModel.dll.config maps only
+ * Mono: IsWow64Process (BNCModelInitialization.SetWindowsOSTypeAndBonjourSetupFile). BNCModel.dll.config maps only
  * this entry point here for Mono. Built by build.sh into libkernel32stub.so.
  *
  * IsWow64Process reports whether a process is a 32-bit process running on a 64-bit system.
