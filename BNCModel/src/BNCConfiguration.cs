@@ -681,14 +681,14 @@ namespace BNCModel
                                 break;
 
                             case (int)(Constants.BPSResponseStatus.UnsupportedCommand):
-                                parsedResponse = this._bncResponseParser._parsedResponse;
+                                parsedResponse = this._bncResponseParser.ParsedResponse;
                                 BNCDataProvider.IsErrorOccured = true;
                                 BNCDataProvider.Errorcode = responseStatus;
                                 BNCLog.WriteLogMsg("Unsupported Command FW version is below 1.48 ErroCode:" + responseStatus);
                                 break;
 
                             default:
-                                parsedResponse = this._bncResponseParser._parsedResponse;
+                                parsedResponse = this._bncResponseParser.ParsedResponse;
                                 BNCDataProvider.IsErrorOccured = true;
                                 BNCDataProvider.Errorcode = responseStatus;
                                 BNCLog.WriteLogMsg("ErroCode:" + responseStatus);
@@ -705,14 +705,14 @@ namespace BNCModel
                                 break;
 
                             case (int)(Constants.BPSResponseStatus.UnsupportedCommand):
-                                parsedResponse = this._bncResponseParser._parsedResponse;
+                                parsedResponse = this._bncResponseParser.ParsedResponse;
                                 BNCDataProvider.IsErrorOccured = true;
                                 BNCDataProvider.Errorcode = responseStatus;
                                 BNCLog.WriteLogMsg("Unsupported Command FW version is below 1.48 ErroCode:" + responseStatus);
                                 break;
 
                             default:
-                                parsedResponse = this._bncResponseParser._parsedResponse;
+                                parsedResponse = this._bncResponseParser.ParsedResponse;
                                 BNCDataProvider.IsErrorOccured = true;
                                 BNCDataProvider.Errorcode = responseStatus;
                                 BNCLog.WriteLogMsg("ErroCode:" + responseStatus);
@@ -729,14 +729,14 @@ namespace BNCModel
                                 break;
 
                             case (int)(Constants.BPSResponseStatus.UnsupportedCommand):
-                                parsedResponse = this._bncResponseParser._parsedResponse;
+                                parsedResponse = this._bncResponseParser.ParsedResponse;
                                 BNCDataProvider.IsErrorOccured = true;
                                 BNCDataProvider.Errorcode = responseStatus;
                                 BNCLog.WriteLogMsg("Unsupported Command FW version is below 1.48 ErroCode:" + responseStatus);
                                 break;
 
                             default:
-                                parsedResponse = this._bncResponseParser._parsedResponse;
+                                parsedResponse = this._bncResponseParser.ParsedResponse;
                                 BNCDataProvider.IsErrorOccured = true;
                                 BNCDataProvider.Errorcode = responseStatus;
                                 BNCLog.WriteLogMsg("ErroCode:" + responseStatus);
@@ -754,14 +754,14 @@ namespace BNCModel
                                 break;
 
                             case (int)(Constants.BPSResponseStatus.UnsupportedCommand):
-                                parsedResponse = this._bncResponseParser._parsedResponse;
+                                parsedResponse = this._bncResponseParser.ParsedResponse;
                                 BNCDataProvider.IsErrorOccured = true;
                                 BNCDataProvider.Errorcode = responseStatus;
                                 BNCLog.WriteLogMsg("Unsupported Command FW version is below 1.48 ErroCode:" + responseStatus);
                                 break;
 
                             default:
-                                parsedResponse = this._bncResponseParser._parsedResponse;
+                                parsedResponse = this._bncResponseParser.ParsedResponse;
                                 BNCDataProvider.IsErrorOccured = true;
                                 BNCDataProvider.Errorcode = responseStatus;
                                 BNCLog.WriteLogMsg("ErroCode:" + responseStatus);
@@ -778,14 +778,14 @@ namespace BNCModel
                                 break;
 
                             case (int)(Constants.BPSResponseStatus.UnsupportedCommand):
-                                parsedResponse = this._bncResponseParser._parsedResponse;
+                                parsedResponse = this._bncResponseParser.ParsedResponse;
                                 BNCDataProvider.IsErrorOccured = true;
                                 BNCDataProvider.Errorcode = responseStatus;
                                 BNCLog.WriteLogMsg("Unsupported Command FW version is below 1.48 ErroCode:" + responseStatus);
                                 break;
 
                             default:
-                                parsedResponse = this._bncResponseParser._parsedResponse;
+                                parsedResponse = this._bncResponseParser.ParsedResponse;
                                 BNCDataProvider.IsErrorOccured = true;
                                 BNCDataProvider.Errorcode = responseStatus;
                                 BNCLog.WriteLogMsg("ErroCode:" + responseStatus);
@@ -802,14 +802,14 @@ namespace BNCModel
                                 break;
 
                             case (int)(Constants.BPSResponseStatus.UnsupportedCommand):
-                                parsedResponse = this._bncResponseParser._parsedResponse;
+                                parsedResponse = this._bncResponseParser.ParsedResponse;
                                 BNCDataProvider.IsErrorOccured = true;
                                 BNCDataProvider.Errorcode = responseStatus;
                                 BNCLog.WriteLogMsg("Unsupported Command FW version is below 1.48 ErroCode:" + responseStatus);
                                 break;
 
                             default:
-                                parsedResponse = this._bncResponseParser._parsedResponse;
+                                parsedResponse = this._bncResponseParser.ParsedResponse;
                                 BNCDataProvider.IsErrorOccured = true;
                                 BNCDataProvider.Errorcode = responseStatus;
                                 BNCLog.WriteLogMsg("ErroCode:" + responseStatus);
@@ -826,14 +826,14 @@ namespace BNCModel
                                 break;
 
                             case (int)(Constants.BPSResponseStatus.UnsupportedCommand):
-                                parsedResponse = this._bncResponseParser._parsedResponse;
+                                parsedResponse = this._bncResponseParser.ParsedResponse;
                                 BNCDataProvider.IsErrorOccured = true;
                                 BNCDataProvider.Errorcode = responseStatus;
                                 BNCLog.WriteLogMsg("Unsupported Command FW version is below 1.48 ErroCode:" + responseStatus);
                                 break;
 
                             default:
-                                parsedResponse = this._bncResponseParser._parsedResponse;
+                                parsedResponse = this._bncResponseParser.ParsedResponse;
                                 BNCDataProvider.IsErrorOccured = true;
                                 BNCDataProvider.Errorcode = responseStatus;
                                 BNCLog.WriteLogMsg("ErroCode:" + responseStatus);
@@ -850,14 +850,14 @@ namespace BNCModel
                                 break;
 
                             case (int)(Constants.BPSResponseStatus.UnsupportedCommand):
-                                parsedResponse = this._bncResponseParser._parsedResponse;
+                                parsedResponse = this._bncResponseParser.ParsedResponse;
                                 BNCDataProvider.IsErrorOccured = true;
                                 BNCDataProvider.Errorcode = responseStatus;
                                 BNCLog.WriteLogMsg("Unsupported Command FW version is below 1.48 ErroCode:" + responseStatus);
                                 break;
 
                             default:
-                                parsedResponse = this._bncResponseParser._parsedResponse;
+                                parsedResponse = this._bncResponseParser.ParsedResponse;
                                 BNCDataProvider.IsErrorOccured = true;
                                 BNCDataProvider.Errorcode = responseStatus;
                                 BNCLog.WriteLogMsg("ErroCode:" + responseStatus);
@@ -874,14 +874,14 @@ namespace BNCModel
                                 break;
 
                             case (int)(Constants.BPSResponseStatus.UnsupportedCommand):
-                                parsedResponse = this._bncResponseParser._parsedResponse;
+                                parsedResponse = this._bncResponseParser.ParsedResponse;
                                 BNCDataProvider.IsErrorOccured = true;
                                 BNCDataProvider.Errorcode = responseStatus;
                                 BNCLog.WriteLogMsg("Unsupported Command FW version is below 1.48 ErroCode:" + responseStatus);
                                 break;
 
                             default:
-                                parsedResponse = this._bncResponseParser._parsedResponse;
+                                parsedResponse = this._bncResponseParser.ParsedResponse;
                                 BNCDataProvider.IsErrorOccured = true;
                                 BNCDataProvider.Errorcode = responseStatus;
                                 BNCLog.WriteLogMsg("ErroCode:" + responseStatus);
@@ -898,14 +898,14 @@ namespace BNCModel
                                 break;
 
                             case (int)(Constants.BPSResponseStatus.UnsupportedCommand):
-                                parsedResponse = this._bncResponseParser._parsedResponse;
+                                parsedResponse = this._bncResponseParser.ParsedResponse;
                                 BNCDataProvider.IsErrorOccured = true;
                                 BNCDataProvider.Errorcode = responseStatus;
                                 BNCLog.WriteLogMsg("Unsupported Command FW version is below 1.48 ErroCode:" + responseStatus);
                                 break;
 
                             default:
-                                parsedResponse = this._bncResponseParser._parsedResponse;
+                                parsedResponse = this._bncResponseParser.ParsedResponse;
                                 BNCDataProvider.IsErrorOccured = true;
                                 BNCDataProvider.Errorcode = responseStatus;
                                 BNCLog.WriteLogMsg("ErroCode:" + responseStatus);
@@ -922,14 +922,14 @@ namespace BNCModel
                                 break;
 
                             case (int)(Constants.BPSResponseStatus.UnsupportedCommand):
-                                parsedResponse = this._bncResponseParser._parsedResponse;
+                                parsedResponse = this._bncResponseParser.ParsedResponse;
                                 BNCDataProvider.IsErrorOccured = true;
                                 BNCDataProvider.Errorcode = responseStatus;
                                 BNCLog.WriteLogMsg("Unsupported Command FW version is below 1.48 ErroCode:" + responseStatus);
                                 break;
 
                             default:
-                                parsedResponse = this._bncResponseParser._parsedResponse;
+                                parsedResponse = this._bncResponseParser.ParsedResponse;
                                 BNCDataProvider.IsErrorOccured = true;
                                 BNCDataProvider.Errorcode = responseStatus;
 
@@ -947,14 +947,14 @@ namespace BNCModel
                                 break;
 
                             case (int)(Constants.BPSResponseStatus.UnsupportedCommand):
-                                parsedResponse = this._bncResponseParser._parsedResponse;
+                                parsedResponse = this._bncResponseParser.ParsedResponse;
                                 BNCDataProvider.IsErrorOccured = true;
                                 BNCDataProvider.Errorcode = responseStatus;
                                 BNCLog.WriteLogMsg("Unsupported Command FW version is below 1.48 ErroCode:" + responseStatus);
                                 break;
 
                             default:
-                                parsedResponse = this._bncResponseParser._parsedResponse;
+                                parsedResponse = this._bncResponseParser.ParsedResponse;
                                 BNCDataProvider.IsErrorOccured = true;
                                 BNCDataProvider.Errorcode = responseStatus;
                                 BNCLog.WriteLogMsg("ErroCode:" + responseStatus);
@@ -972,14 +972,14 @@ namespace BNCModel
                                 break;
 
                             case (int)(Constants.BPSResponseStatus.UnsupportedCommand):
-                                parsedResponse = this._bncResponseParser._parsedResponse;
+                                parsedResponse = this._bncResponseParser.ParsedResponse;
                                 BNCDataProvider.IsErrorOccured = true;
                                 BNCDataProvider.Errorcode = responseStatus;
                                 BNCLog.WriteLogMsg("Unsupported Command FW version is below 1.48 ErroCode:" + responseStatus);
                                 break;
 
                             default:
-                                parsedResponse = this._bncResponseParser._parsedResponse;
+                                parsedResponse = this._bncResponseParser.ParsedResponse;
                                 BNCDataProvider.IsErrorOccured = true;
                                 BNCDataProvider.Errorcode = responseStatus;
                                 BNCLog.WriteLogMsg("ErroCode:" + responseStatus);
@@ -997,14 +997,14 @@ namespace BNCModel
                                 break;
 
                             case (int)(Constants.BPSResponseStatus.UnsupportedCommand):
-                                parsedResponse = this._bncResponseParser._parsedResponse;
+                                parsedResponse = this._bncResponseParser.ParsedResponse;
                                 BNCDataProvider.IsErrorOccured = true;
                                 BNCDataProvider.Errorcode = responseStatus;
                                 BNCLog.WriteLogMsg("Unsupported Command FW version is below 1.48 ErroCode:" + responseStatus);
                                 break;
 
                             default:
-                                parsedResponse = this._bncResponseParser._parsedResponse;
+                                parsedResponse = this._bncResponseParser.ParsedResponse;
                                 BNCDataProvider.IsErrorOccured = true;
                                 BNCDataProvider.Errorcode = responseStatus;
                                 BNCLog.WriteLogMsg("ErroCode:" + responseStatus);
@@ -1022,14 +1022,14 @@ namespace BNCModel
                                 break;
 
                             case (int)(Constants.BPSResponseStatus.UnsupportedCommand):
-                                parsedResponse = this._bncResponseParser._parsedResponse;
+                                parsedResponse = this._bncResponseParser.ParsedResponse;
                                 BNCDataProvider.IsErrorOccured = true;
                                 BNCDataProvider.Errorcode = responseStatus;
                                 BNCLog.WriteLogMsg("Unsupported Command FW version is below 1.48 ErroCode:" + responseStatus);
                                 break;
 
                             default:
-                                parsedResponse = this._bncResponseParser._parsedResponse;
+                                parsedResponse = this._bncResponseParser.ParsedResponse;
                                 BNCDataProvider.IsErrorOccured = true;
                                 BNCDataProvider.Errorcode = responseStatus;
                                 BNCLog.WriteLogMsg("ErroCode:" + responseStatus);
@@ -1047,21 +1047,21 @@ namespace BNCModel
                                 break;
 
                             case (int)(Constants.BPSResponseStatus.UnsupportedCommand):
-                                parsedResponse = this._bncResponseParser._parsedResponse;
+                                parsedResponse = this._bncResponseParser.ParsedResponse;
                                 BNCDataProvider.IsErrorOccured = true;
                                 BNCDataProvider.Errorcode = responseStatus;
                                 BNCLog.WriteLogMsg("Unsupported Command FW version is below 1.48 ErroCode:" + responseStatus);
                                 break;
 
                             case (int)(Constants.BPSResponseStatus.CREDIT_CARD_READER_OR_DEVICEID_NOT_CONNECTED):
-                                parsedResponse = this._bncResponseParser._parsedResponse;
+                                parsedResponse = this._bncResponseParser.ParsedResponse;
                                 BNCDataProvider.IsErrorOccured = true;
                                 BNCDataProvider.Errorcode = responseStatus;
                                 BNCLog.WriteLogMsg("Unsupported Command FW version is below 1.48 ErroCode:" + responseStatus);
                                 break;
 
                             default:
-                                parsedResponse = this._bncResponseParser._parsedResponse;
+                                parsedResponse = this._bncResponseParser.ParsedResponse;
                                 BNCDataProvider.IsErrorOccured = true;
                                 BNCDataProvider.Errorcode = responseStatus;
                                 BNCLog.WriteLogMsg("ErroCode:" + responseStatus);
@@ -1079,14 +1079,14 @@ namespace BNCModel
                                 break;
 
                             case (int)(Constants.BPSResponseStatus.UnsupportedCommand):
-                                parsedResponse = this._bncResponseParser._parsedResponse;
+                                parsedResponse = this._bncResponseParser.ParsedResponse;
                                 BNCDataProvider.IsErrorOccured = true;
                                 BNCDataProvider.Errorcode = responseStatus;
                                 BNCLog.WriteLogMsg("Unsupported Command FW version is below 1.48 ErroCode:" + responseStatus);
                                 break;
 
                             default:
-                                parsedResponse = this._bncResponseParser._parsedResponse;
+                                parsedResponse = this._bncResponseParser.ParsedResponse;
                                 BNCDataProvider.IsErrorOccured = true;
                                 BNCDataProvider.Errorcode = responseStatus;
                                 BNCLog.WriteLogMsg("ErroCode:" + responseStatus);
@@ -1104,14 +1104,14 @@ namespace BNCModel
                                 break;
 
                             case (int)(Constants.BPSResponseStatus.UnsupportedCommand):
-                                parsedResponse = this._bncResponseParser._parsedResponse;
+                                parsedResponse = this._bncResponseParser.ParsedResponse;
                                 BNCDataProvider.IsErrorOccured = true;
                                 BNCDataProvider.Errorcode = responseStatus;
                                 BNCLog.WriteLogMsg("Unsupported Command FW version is below 1.48 ErroCode:" + responseStatus);
                                 break;
 
                             default:
-                                parsedResponse = this._bncResponseParser._parsedResponse;
+                                parsedResponse = this._bncResponseParser.ParsedResponse;
                                 BNCDataProvider.IsErrorOccured = true;
                                 BNCDataProvider.Errorcode = responseStatus;
                                 BNCLog.WriteLogMsg("ErroCode:" + responseStatus);
@@ -1129,14 +1129,14 @@ namespace BNCModel
                                 break;
 
                             case (int)(Constants.BPSResponseStatus.UnsupportedCommand):
-                                parsedResponse = this._bncResponseParser._parsedResponse;
+                                parsedResponse = this._bncResponseParser.ParsedResponse;
                                 BNCDataProvider.IsErrorOccured = true;
                                 BNCDataProvider.Errorcode = responseStatus;
                                 BNCLog.WriteLogMsg("Unsupported Command FW version is below 1.48 ErroCode:" + responseStatus);
                                 break;
 
                             default:
-                                parsedResponse = this._bncResponseParser._parsedResponse;
+                                parsedResponse = this._bncResponseParser.ParsedResponse;
                                 BNCDataProvider.IsErrorOccured = true;
                                 BNCDataProvider.Errorcode = responseStatus;
                                 BNCLog.WriteLogMsg("ErroCode:" + responseStatus);
@@ -1158,7 +1158,7 @@ namespace BNCModel
                             // unsupported falls through with an empty result and no error code
                             // set.
                             case (int)(Constants.BPSResponseStatus.UnsupportedCommand):
-                                parsedResponse = this._bncResponseParser._parsedResponse;
+                                parsedResponse = this._bncResponseParser.ParsedResponse;
                                 BNCDataProvider.IsErrorOccured = false;
                                 BNCDataProvider.Errorcode = responseStatus;
                                 BNCLog.WriteLogMsg("Unsupported Command  ErroCode:" + responseStatus);
@@ -1177,7 +1177,7 @@ namespace BNCModel
                                 break;
 
                             case (int)(Constants.BPSResponseStatus.UnsupportedCommand):
-                                parsedResponse = this._bncResponseParser._parsedResponse;
+                                parsedResponse = this._bncResponseParser.ParsedResponse;
                                 BNCDataProvider.IsErrorOccured = false;
                                 BNCDataProvider.Errorcode = responseStatus;
                                 BNCLog.WriteLogMsg("Unsupported Command  ErroCode:" + responseStatus);
@@ -1195,7 +1195,7 @@ namespace BNCModel
                                 break;
 
                             case (int)(Constants.BPSResponseStatus.UnsupportedCommand):
-                                parsedResponse = this._bncResponseParser._parsedResponse;
+                                parsedResponse = this._bncResponseParser.ParsedResponse;
                                 BNCDataProvider.IsErrorOccured = false;
                                 BNCDataProvider.Errorcode = responseStatus;
                                 BNCLog.WriteLogMsg("Unsupported Command  ErroCode:" + responseStatus);
@@ -1213,7 +1213,7 @@ namespace BNCModel
                                 break;
 
                             case (int)(Constants.BPSResponseStatus.UnsupportedCommand):
-                                parsedResponse = this._bncResponseParser._parsedResponse;
+                                parsedResponse = this._bncResponseParser.ParsedResponse;
                                 BNCDataProvider.IsErrorOccured = false;
                                 BNCDataProvider.Errorcode = responseStatus;
                                 BNCLog.WriteLogMsg("Unsupported Command  ErroCode:" + responseStatus);
@@ -1230,7 +1230,7 @@ namespace BNCModel
                                 parsedResponse = this.GetParsedResponse(command, responseStatus, remainingLenghthToRead);
                                 break;
                             case (int)(Constants.BPSResponseStatus.UnsupportedCommand):
-                                parsedResponse = this._bncResponseParser._parsedResponse;
+                                parsedResponse = this._bncResponseParser.ParsedResponse;
                                 BNCDataProvider.IsErrorOccured = false;
                                 BNCDataProvider.Errorcode = responseStatus;
                                 BNCLog.WriteLogMsg("Unsupported Command  ErroCode:" + responseStatus);
@@ -1248,7 +1248,7 @@ namespace BNCModel
                                 break;
 
                             case (int)(Constants.BPSResponseStatus.UnsupportedCommand):
-                                parsedResponse = this._bncResponseParser._parsedResponse;
+                                parsedResponse = this._bncResponseParser.ParsedResponse;
                                 BNCDataProvider.IsErrorOccured = false;
                                 BNCDataProvider.Errorcode = responseStatus;
                                 BNCLog.WriteLogMsg("Unsupported Command  ErroCode:" + responseStatus);
@@ -1266,7 +1266,7 @@ namespace BNCModel
                                 break;
 
                             case (int)(Constants.BPSResponseStatus.UnsupportedCommand):
-                                parsedResponse = this._bncResponseParser._parsedResponse;
+                                parsedResponse = this._bncResponseParser.ParsedResponse;
                                 BNCDataProvider.IsErrorOccured = false;
                                 BNCDataProvider.Errorcode = responseStatus;
                                 BNCLog.WriteLogMsg("Unsupported Command  ErroCode:" + responseStatus);
@@ -1290,14 +1290,14 @@ namespace BNCModel
                                 // code but leave IsErrorOccured false, so callers do not treat
                                 // them as failures.
                                 case (int)(Constants.BPSResponseStatus.CardNotFound):
-                                    parsedResponse = this._bncResponseParser._parsedResponse;
+                                    parsedResponse = this._bncResponseParser.ParsedResponse;
                                     BNCDataProvider.IsErrorOccured = false;
                                     BNCDataProvider.Errorcode = responseStatus;
                                     BNCLog.WriteLogMsg("Card Not Found ErroCode:" + responseStatus);
                                     break;
 
                                 case (int)(Constants.BPSResponseStatus.UnsupportedCommand):
-                                    parsedResponse = this._bncResponseParser._parsedResponse;
+                                    parsedResponse = this._bncResponseParser.ParsedResponse;
                                     BNCDataProvider.IsErrorOccured = false;
                                     BNCDataProvider.Errorcode = responseStatus;
                                     BNCLog.WriteLogMsg("Unsupported Command ErroCode:" + responseStatus);
@@ -1326,7 +1326,7 @@ namespace BNCModel
                                 case (int)(Constants.BPSResponseStatus.ImproperParam):
                                 case (int)(Constants.BPSResponseStatus.UnknownCmd):
                                 default:
-                                    parsedResponse = this._bncResponseParser._parsedResponse;
+                                    parsedResponse = this._bncResponseParser.ParsedResponse;
                                     BNCDataProvider.IsErrorOccured = true;
 
                                     if (this._isPortOpened)
@@ -1347,10 +1347,10 @@ namespace BNCModel
                         while (readTryCount == Constants.BPSReadyRetryCountIfNotSuccess);
 
                         break;
-                    // Commands not listed here take whatever the parser holds in _parsedResponse,
+                    // Commands not listed here take whatever the parser holds in ParsedResponse,
                     // without reading any further bytes from the port.
                     default:
-                        parsedResponse = this._bncResponseParser._parsedResponse;
+                        parsedResponse = this._bncResponseParser.ParsedResponse;
                         break;
                 }
             }

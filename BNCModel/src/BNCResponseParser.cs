@@ -19,7 +19,7 @@ namespace BNCModel
          public class BNCResponseParser
          {
             //To Store the Parsed Response from the device.
-            public ArrayList _parsedResponse;
+            public ArrayList ParsedResponse;
 
             /// <summary>
             /// 
@@ -44,7 +44,7 @@ namespace BNCModel
                     // A new list is made for each reply, and index 0 always holds the status. The
                     // specific parsers append after it, and ParseRemainingBytesOfResponse returns
                     // this same list, so it must run after this method.
-                    _parsedResponse = new ArrayList();                  
+                    ParsedResponse = new ArrayList();                  
                    
                     //Reading 4 bytes from the next byte of Magic Cookie. This gives the Length. Byte Index is starting from 0.
                     int length = BitConverter.ToInt32(response.Skip(2)
@@ -65,7 +65,7 @@ namespace BNCModel
 
                     responseStatus = BitConverter.ToInt16(responseSequence, 0);
 
-                    _parsedResponse.Add(responseStatus);
+                    ParsedResponse.Add(responseStatus);
                     
                     BNCLog.WriteLogMsg("ParseGenericResponse() Starts");
                     BNCLog.WriteLogMsg("*****************************************************************************************");
@@ -183,7 +183,7 @@ namespace BNCModel
                         
                     }
 
-                    return _parsedResponse;
+                    return ParsedResponse;
                 }
                 catch (Exception exception)
                 {
@@ -230,10 +230,10 @@ namespace BNCModel
                     BNCDataProvider.BNCWiFiDirectSSID = settingsFields[2];
                     BNCDataProvider.BNCWiFiDirectPassKey = settingsFields[3];
 
-                    this._parsedResponse.Add(BNCDataProvider.WiFiDirectMode);
-                    this._parsedResponse.Add(BNCDataProvider.BPSWiFiDirectIPAddress);
-                    this._parsedResponse.Add(BNCDataProvider.BNCWiFiDirectSSID);
-                    this._parsedResponse.Add(BNCDataProvider.BNCWiFiDirectPassKey);
+                    this.ParsedResponse.Add(BNCDataProvider.WiFiDirectMode);
+                    this.ParsedResponse.Add(BNCDataProvider.BPSWiFiDirectIPAddress);
+                    this.ParsedResponse.Add(BNCDataProvider.BNCWiFiDirectSSID);
+                    this.ParsedResponse.Add(BNCDataProvider.BNCWiFiDirectPassKey);
 
                     BNCLog.WriteLogMsg("ParseGetWiFiDirectSettingsCommandResponse() Starts");
                     BNCLog.WriteLogMsg("*****************************************************************************************");
@@ -267,7 +267,7 @@ namespace BNCModel
 
                     //1 means Enabled else Disabled. 0 Also paresed as Disabled.
                      BNCDataProvider.IsBNCBTEnabled = (state == 1) ? true : false;
-                     this._parsedResponse.Add(BNCDataProvider.IsBNCBTEnabled);                       
+                     this.ParsedResponse.Add(BNCDataProvider.IsBNCBTEnabled);                       
 
                     BNCLog.WriteLogMsg("ParseGetBluetoothStateCommandResponse() Starts");
                     BNCLog.WriteLogMsg("*****************************************************************************************");
@@ -298,7 +298,7 @@ namespace BNCModel
 
                     //1 means Enabled else Disabled. 0 Also parsed as Disabled.
                     BNCDataProvider.IsBNCWiFiDirectEnabled = (state == 1) ? true : false;
-                    _parsedResponse.Add(BNCDataProvider.IsBNCWiFiDirectEnabled);
+                    ParsedResponse.Add(BNCDataProvider.IsBNCWiFiDirectEnabled);
 
                     BNCLog.WriteLogMsg("ParseGetWiFiDirectStateCommandResponse() Starts");
                     BNCLog.WriteLogMsg("*****************************************************************************************");
@@ -329,7 +329,7 @@ namespace BNCModel
 
                     //1 means Enabled else Disabled. 0 Also paresed as Disabled.
                     BNCDataProvider.IsBNCEthernetEnabled = (state == 1) ? true : false;
-                    _parsedResponse.Add(BNCDataProvider.IsBNCEthernetEnabled);
+                    ParsedResponse.Add(BNCDataProvider.IsBNCEthernetEnabled);
 
                     BNCLog.WriteLogMsg("ParseGetEthStatusCommandResponse() Starts");
                     BNCLog.WriteLogMsg("*****************************************************************************************");
@@ -386,7 +386,7 @@ namespace BNCModel
                     BNCDataProvider.WiFiMACAddress = responseWifiMACAddress;
 
                     //Adding the bytes returned by device to the ParsedResponse, so that it can be verified by Test Script.
-                    _parsedResponse.Add(BNCDataProvider.WiFiMACAddress);
+                    ParsedResponse.Add(BNCDataProvider.WiFiMACAddress);
                     BNCLog.WriteLogMsg("ParseGetWiFiMacCommandResponse() Starts");
                     BNCLog.WriteLogMsg("*****************************************************************************************");
                     BNCLog.WriteLogMsg("WiFiMACAddress=" + BNCDataProvider.WiFiMACAddress);
@@ -435,7 +435,7 @@ namespace BNCModel
                     BNCDataProvider.EthernetMACAddress = responseEthMACAddress;
                     
                     //Adding the bytes returned by device to the ParsedReponse, so that it can be verified by Test Script.
-                    this._parsedResponse.Add(BNCDataProvider.EthernetMACAddress);
+                    this.ParsedResponse.Add(BNCDataProvider.EthernetMACAddress);
                     BNCLog.WriteLogMsg("ParseGetEthMacCommandResponse() Starts");
                     BNCLog.WriteLogMsg("*****************************************************************************************");
                     BNCLog.WriteLogMsg("EthernetMACAddress=" + BNCDataProvider.EthernetMACAddress);
@@ -661,7 +661,7 @@ namespace BNCModel
 
                     //1 means Enabled else Disabled. 0 Also paresed as Disabled.
                     BNCDataProvider.IsBNCWiFiEnabled = (state == 1) ? true : false;
-                    this._parsedResponse.Add(BNCDataProvider.IsBNCWiFiEnabled);
+                    this.ParsedResponse.Add(BNCDataProvider.IsBNCWiFiEnabled);
 
                     BNCLog.WriteLogMsg("ParseGetWiFiStatusCommandResponse() Starts");
                     BNCLog.WriteLogMsg("*****************************************************************************************");
@@ -706,10 +706,10 @@ namespace BNCModel
                         response.Skip(9).Take(4).ToArray<byte>()
                         , 0))).Reverse().ToArray<byte>());
 
-                    _parsedResponse.Add(BNCDataProvider.IsBNCDHCPEnabled);
-                    _parsedResponse.Add(BNCDataProvider.BPSIpAddress);
-                    _parsedResponse.Add(BNCDataProvider.BNCSubnetMask);
-                    _parsedResponse.Add(BNCDataProvider.BNCGateway);
+                    ParsedResponse.Add(BNCDataProvider.IsBNCDHCPEnabled);
+                    ParsedResponse.Add(BNCDataProvider.BPSIpAddress);
+                    ParsedResponse.Add(BNCDataProvider.BNCSubnetMask);
+                    ParsedResponse.Add(BNCDataProvider.BNCGateway);
 
                     BNCLog.WriteLogMsg("ParseGetWiFiIPCommandResponse() Starts");
                     BNCLog.WriteLogMsg("*****************************************************************************************");
@@ -742,7 +742,7 @@ namespace BNCModel
 
                     //1 means Enabled else Disabled. 0 Also paresed as Disabled.
                     BNCDataProvider.IsBNCCableConnected = (state == 1) ? true : false;
-                    _parsedResponse.Add(BNCDataProvider.IsBNCCableConnected);
+                    ParsedResponse.Add(BNCDataProvider.IsBNCCableConnected);
 
                     BNCLog.WriteLogMsg("ParseGetEthCableStatusCommandResponse() Starts");
                     BNCLog.WriteLogMsg("*****************************************************************************************");
@@ -832,7 +832,7 @@ namespace BNCModel
                 }
                 // The scan list is stored in BNCDataProvider.WiFiScanList. The returned list gets
                 // no scan entries and holds only the status.
-                return _parsedResponse;
+                return ParsedResponse;
             }
 
             /// <summary>
@@ -989,7 +989,7 @@ namespace BNCModel
                     // enabled, and any other value means disabled. Replies shorter than 2 bytes
                     // throw.
                     ushort state = BitConverter.ToUInt16(response.ToArray<byte>(), 0);                   
-                    _parsedResponse.Add(state);
+                    ParsedResponse.Add(state);
 
                     BNCDataProvider.IsBNCDHCPEnabled = (state == 1) ? true : false;
 
@@ -1021,8 +1021,8 @@ namespace BNCModel
                         response.Skip(4).Take(4).ToArray<byte>()
                         , 0))).Reverse().ToArray<byte>());
                      
-                    _parsedResponse.Add(BNCDataProvider.BPSPrimaryDNSServer);
-                    _parsedResponse.Add(BNCDataProvider.BPSSecondaryDNSServer);
+                    ParsedResponse.Add(BNCDataProvider.BPSPrimaryDNSServer);
+                    ParsedResponse.Add(BNCDataProvider.BPSSecondaryDNSServer);
 
 
                     BNCLog.WriteLogMsg("ParseGetDNSServersCommandResponse() Starts");
@@ -1066,10 +1066,10 @@ namespace BNCModel
                         response.Skip(9).Take(4).ToArray<byte>()
                         , 0))).Reverse().ToArray<byte>());
 
-                    _parsedResponse.Add(BNCDataProvider.IsBNCDHCPEnabled);
-                    _parsedResponse.Add(BNCDataProvider.BPSIpAddress);
-                    _parsedResponse.Add(BNCDataProvider.BNCSubnetMask);
-                    _parsedResponse.Add(BNCDataProvider.BNCGateway);
+                    ParsedResponse.Add(BNCDataProvider.IsBNCDHCPEnabled);
+                    ParsedResponse.Add(BNCDataProvider.BPSIpAddress);
+                    ParsedResponse.Add(BNCDataProvider.BNCSubnetMask);
+                    ParsedResponse.Add(BNCDataProvider.BNCGateway);
 
                     BNCLog.WriteLogMsg("ParseGetEthSettingsCommandResponse() Starts");
                     BNCLog.WriteLogMsg("*****************************************************************************************");
@@ -1100,7 +1100,7 @@ namespace BNCModel
                 // byte above 127 into '?'.
                 BNCDataProvider.PrinterPortName = Encoding.ASCII.GetString(response);
 
-                _parsedResponse.Add(BNCDataProvider.PrinterPortName);
+                ParsedResponse.Add(BNCDataProvider.PrinterPortName);
 
                 BNCLog.WriteLogMsg("ParseGetPrinterPortNameCommandResponse() Starts");
                 BNCLog.WriteLogMsg("*****************************************************************************************");
@@ -1122,7 +1122,7 @@ namespace BNCModel
                     // Any trailing NUL bytes stay in the string.
                     String bytesToString = Encoding.ASCII.GetString(response);
                     
-                    _parsedResponse.Add(bytesToString);
+                    ParsedResponse.Add(bytesToString);
 
                      BNCDataProvider.PCHostName = bytesToString
                         .ToString(CultureInfo.InvariantCulture);
@@ -1171,7 +1171,7 @@ namespace BNCModel
                         break;        
                     
                 }
-                _parsedResponse.Add(BNCDataProvider.BNCBluetoothMode);
+                ParsedResponse.Add(BNCDataProvider.BNCBluetoothMode);
 
                 BNCLog.WriteLogMsg("ParseGetBluetoothDiscoverCommandResponse() Starts");
                 BNCLog.WriteLogMsg("*****************************************************************************************");
@@ -1192,7 +1192,7 @@ namespace BNCModel
                 try
                 {                    
                     String bytesToString = Encoding.ASCII.GetString(response);
-                    _parsedResponse.Add(bytesToString);
+                    ParsedResponse.Add(bytesToString);
                    
                     BNCDataProvider.BNCBluetoothName = bytesToString
                         .ToString(CultureInfo.InvariantCulture);
@@ -1221,7 +1221,7 @@ namespace BNCModel
             {
                 try
                 { 
-                    // This adds nothing to _parsedResponse. Callers get only the status for this
+                    // This adds nothing to ParsedResponse. Callers get only the status for this
                     // command.
                     BNCDataProvider.IsBNCBlueToothEncription = response.Take(1).ToArray<byte>()[0] == 1;                   
 
@@ -1250,7 +1250,7 @@ namespace BNCModel
                 {
                     //converting
                     String bytesToString = Encoding.ASCII.GetString(response);                   
-                    _parsedResponse.Add(bytesToString);
+                    ParsedResponse.Add(bytesToString);
                     BNCDataProvider.BNCBlueToothPIN = bytesToString;                   
 
                     BNCLog.WriteLogMsg("ParseGetBlueToothPINCommandResponse() Starts");
@@ -1308,15 +1308,15 @@ namespace BNCModel
                         Constants.SKUModels.TryGetValue(SKUid, out skuModelName);
 
                         // An SKU id missing from the table still takes index 1, as an empty name.
-                        _parsedResponse.Add(skuModelName ?? string.Empty);
+                        ParsedResponse.Add(skuModelName ?? string.Empty);
 
-                        _parsedResponse.Add(BitConverter.ToUInt16(response.Skip(2)
+                        ParsedResponse.Add(BitConverter.ToUInt16(response.Skip(2)
                             .Take(2).ToArray<byte>(), 0));                       
 
-                        _parsedResponse.Add(BitConverter.ToUInt16(response.Skip(4)
+                        ParsedResponse.Add(BitConverter.ToUInt16(response.Skip(4)
                             .Take(2).ToArray<byte>(), 0));
                      
-                        _parsedResponse.Add(BitConverter.ToUInt16(response.Skip(6)
+                        ParsedResponse.Add(BitConverter.ToUInt16(response.Skip(6)
                             .Take(2).ToArray<byte>(), 0));
 
                         // BitConverter.ToBoolean is true for any nonzero byte, so every value
@@ -1324,34 +1324,34 @@ namespace BNCModel
                         Boolean isNormalBoot = BitConverter.ToBoolean(response.Skip(8)
                             .Take(1).ToArray<byte>(), 0);
 
-                        _parsedResponse.Add(isNormalBoot ? Constants.Normal : Constants.SerialDebug);
+                        ParsedResponse.Add(isNormalBoot ? Constants.Normal : Constants.SerialDebug);
 
 
-                        // _parsedResponse already holds the status from ParseGenericResponse at
+                        // ParsedResponse already holds the status from ParseGenericResponse at
                         // index 0, so these indexes are fixed: 1 is the SKU model, 2 and 3 are the
                         // two version words, 4 is the protocol word and 5 is the boot mode.
-                        if (_parsedResponse.Count > 0)
+                        if (ParsedResponse.Count > 0)
                         {
-                            BNCDataProvider.SKUModel = _parsedResponse[1]
+                            BNCDataProvider.SKUModel = ParsedResponse[1]
                                 .ToString();
 
-                            BNCDataProvider.BootMode = _parsedResponse[5]
+                            BNCDataProvider.BootMode = ParsedResponse[5]
                                 .ToString();
 
-                            BNCDataProvider.ProtocolVersion = _parsedResponse[4]
+                            BNCDataProvider.ProtocolVersion = ParsedResponse[4]
                                 .ToString();
 
                             // The hardware version comes from the same word as the firmware major,
                             // index 2, not from a word of its own.
-                            BNCDataProvider.HardwareVersion = Int32.Parse(_parsedResponse[2].ToString());
+                            BNCDataProvider.HardwareVersion = Int32.Parse(ParsedResponse[2].ToString());
 
                             // The firmware version is the two words joined as "major.minor" and
                             // parsed with the invariant culture, so the separator is always a dot
                             // whatever the machine's locale. Example: words 1 and 3 give 1.3.
                             // Because it is a double, minor 10 gives 1.1, which compares equal to
                             // minor 1.
-                            BNCDataProvider.FirmwareVersion = Double.Parse(_parsedResponse[2].ToString() +
-                                "." + _parsedResponse[3].ToString(), CultureInfo.InvariantCulture);
+                            BNCDataProvider.FirmwareVersion = Double.Parse(ParsedResponse[2].ToString() +
+                                "." + ParsedResponse[3].ToString(), CultureInfo.InvariantCulture);
 
                             BNCLog.WriteLogMsg("ParseBPSReadyCommandResponse() Starts");
                             BNCLog.WriteLogMsg("*****************************************************************************************");
