@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using BNCModel.Utilities;
 using PCConfigUtilityView.Resources;
 using PCConfigUtilityViewModel;
 
@@ -15,7 +16,7 @@ namespace PCConfigUtilityView
         private App()
         {
             //to prevent multiple instances of the same  applicatio
-            if (Process.GetProcessesByName("PC Config App").Length > 1)
+            if (Process.GetProcessesByName(Constants.PCConfigApp).Length > 1)
             {
                 Environment.Exit(0);
             }

@@ -25,7 +25,7 @@ namespace PCConfigUtilityView
          * pagescalex and pagescaley*/
 
         private readonly string _dirPath;
-        private readonly string _fileExten;
+        private readonly string _fileSearchPattern;
 
         public double PageScaleX { get; set; }
         public double PageScaleY { get; set; }
@@ -54,7 +54,7 @@ namespace PCConfigUtilityView
                                                     RefreshGeneralSettingsData();
 
             _dirPath = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles) + "\\Syranex Corporation\\Syranex Network Card Configuration Utility\\Installer\\PreRequisites\\InstallationGuide\\";
-            _fileExten = "*.pdf";
+            _fileSearchPattern = "*.pdf";
         }
 
         private void RefreshGeneralSettingsData()
@@ -169,8 +169,8 @@ namespace PCConfigUtilityView
         {
             try
             {
-                var d = new DirectoryInfo(_dirPath);
-                FileInfo[] files = d.GetFiles(_fileExten);
+                var guideDirectory = new DirectoryInfo(_dirPath);
+                FileInfo[] files = guideDirectory.GetFiles(_fileSearchPattern);
 
                 if (files.Count() != 0)
                 {
@@ -179,7 +179,7 @@ namespace PCConfigUtilityView
                     // current UI culture, which the resources also fall back to. With no match
                     // the index throws, and the empty catch leaves the click with no effect, as it
                     // does for a missing folder.
-                    Process.Start(_dirPath + files.Where(a => a.Name.Split('_').Last().Contains((AppResource.Culture ?? CultureInfo.CurrentUICulture).ToString())).Select(a => a.Name).ToList()[0]);
+                    Process.Start(_dirPath + files.Where(file => file.Name.Split('_').Last().Contains((AppResource.Culture ?? CultureInfo.CurrentUICulture).ToString())).Select(file => file.Name).ToList()[0]);
                 }
 
             }

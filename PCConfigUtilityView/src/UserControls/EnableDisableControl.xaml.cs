@@ -13,8 +13,8 @@ namespace PCConfigUtilityView.UserControls
        /// <summary>
        /// Each control's own storyboards, started by the property-changed callback of that control.
        /// </summary>
-       private Storyboard _sb1;
-       private Storyboard _sb2;
+       private Storyboard _enabledStoryboard;
+       private Storyboard _disabledStoryboard;
        public static readonly DependencyProperty IsMediaEnabledProperty;
 
        //Routed Event
@@ -34,7 +34,7 @@ namespace PCConfigUtilityView.UserControls
             // The callback fires only when the value actually changes.
             IsMediaEnabledProperty = DependencyProperty.Register("IsMediaEnabled",
                 typeof(bool), typeof(EnableDisableControl), new FrameworkPropertyMetadata
-                    ((bool)false, new PropertyChangedCallback(OnEnableDisablePropertyChanged)));
+                    (false, new PropertyChangedCallback(OnEnableDisablePropertyChanged)));
             
                        
         }
@@ -45,8 +45,8 @@ namespace PCConfigUtilityView.UserControls
 
             // Must run after InitializeComponent, because the storyboards live in this control's
             // resources.
-            _sb1 = this.FindResource("OnClick1") as Storyboard;
-            _sb2 = this.FindResource("OnClick2") as Storyboard;
+            _enabledStoryboard = this.FindResource("OnClick1") as Storyboard;
+            _disabledStoryboard = this.FindResource("OnClick2") as Storyboard;
         }
 
         #endregion Constructor
@@ -99,8 +99,7 @@ namespace PCConfigUtilityView.UserControls
         {
             // The event bubbles, so a parent can handle toggles from many controls with one
             // handler and tell them apart by OriginalSource.
-            RoutedEventArgs newEventArgs = new RoutedEventArgs(EnablingEvent);
-            RaiseEvent(newEventArgs);
+            RaiseEvent(new RoutedEventArgs(EnablingEvent));
         }
 
         #endregion Public Method
@@ -111,20 +110,20 @@ namespace PCConfigUtilityView.UserControls
         /// This method will capture the change either from enabled to disabled or disabled to enabled.
         /// It will trigger appropriate storyboard for animations.
         /// </summary>
-        /// <param name="obj"></param>
+        /// <param name="dependencyObject"></param>
         /// <param name="e"></param>
-        private static void OnEnableDisablePropertyChanged(DependencyObject obj,
+        private static void OnEnableDisablePropertyChanged(DependencyObject dependencyObject,
             DependencyPropertyChangedEventArgs e)
         {
             // A bool dependency property never yields a null NewValue, so in practice only the
             // type check filters anything here.
-            var control = obj as EnableDisableControl;
+            var control = dependencyObject as EnableDisableControl;
             if (control != null && e.NewValue != null)
             {
                 if((bool)e.NewValue)
-                    control._sb1.Begin();
+                    control._enabledStoryboard.Begin();
                 else
-                    control._sb2.Begin();
+                    control._disabledStoryboard.Begin();
 
             }
         }

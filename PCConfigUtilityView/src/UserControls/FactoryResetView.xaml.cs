@@ -20,7 +20,7 @@ namespace PCConfigUtilityView.UserControls
         {
             // Kept as a public field, and the same instance is passed to FactoryResetViewModel, so
             // outside code and the view model share it.
-            ConfigUtilityRootViewModel = (ConfigUtilityRootViewModel)App.ConfigUtilityRootViewModel;
+            ConfigUtilityRootViewModel = App.ConfigUtilityRootViewModel;
             this.InitializeComponent();
             this.DataContext = new FactoryResetViewModel(ConfigUtilityRootViewModel);
            

@@ -14,14 +14,14 @@ namespace PCConfigUtilityView.UserControls
     {
         #region Storyboards
         //To get Storyboards
-        private readonly Storyboard _wiredEnabled1;
-        private readonly Storyboard _wiredEnabled2;
-        private readonly Storyboard _wirelessEnabled1;
-        private readonly Storyboard _wirelessEnabled2;
-        private readonly Storyboard _wiFiDirectEnabled1;
-        private readonly Storyboard _wiFiDirectEnabled2;
-        private readonly Storyboard _bluetoothEnabled1;
-        private readonly Storyboard _bluetoothEnabled2;
+        private readonly Storyboard _wiredEnabledStoryboard;
+        private readonly Storyboard _wiredDisabledStoryboard;
+        private readonly Storyboard _wirelessEnabledStoryboard;
+        private readonly Storyboard _wirelessDisabledStoryboard;
+        private readonly Storyboard _wiFiDirectEnabledStoryboard;
+        private readonly Storyboard _wiFiDirectDisabledStoryboard;
+        private readonly Storyboard _bluetoothEnabledStoryboard;
+        private readonly Storyboard _bluetoothDisabledStoryboard;
         #endregion Storyboards
 
         #region Constructor
@@ -34,16 +34,16 @@ namespace PCConfigUtilityView.UserControls
             InitializeComponent();
 
             //fetching the storyboards from resources
-            _wiredEnabled1 = FindResource("OnClickWiredConnectionSupport1") as Storyboard;
+            _wiredEnabledStoryboard = FindResource("OnClickWiredConnectionSupport1") as Storyboard;
             // Each network type has a pair of storyboards: the one ending in 1 plays when the type
             // is enabled, the one ending in 2 when it is disabled.
-            _wiredEnabled2 = FindResource("OnClickWiredConnectionSupport2") as Storyboard;
-            _wirelessEnabled1 = FindResource("OnClickWirelessConnectionSupport1") as Storyboard;
-            _wirelessEnabled2 = FindResource("OnClickWirelessConnectionSupport2") as Storyboard;
-            _wiFiDirectEnabled1 = FindResource("OnClickWiFiDirectConnectionSupport1") as Storyboard;
-            _wiFiDirectEnabled2 = FindResource("OnClickWiFiDirectConnectionSupport2") as Storyboard;
-            _bluetoothEnabled1 = FindResource("OnClickBluetoothConnectionSupport1") as Storyboard;
-            _bluetoothEnabled2 = FindResource("OnClickBluetoothConnectionSupport2") as Storyboard;
+            _wiredDisabledStoryboard = FindResource("OnClickWiredConnectionSupport2") as Storyboard;
+            _wirelessEnabledStoryboard = FindResource("OnClickWirelessConnectionSupport1") as Storyboard;
+            _wirelessDisabledStoryboard = FindResource("OnClickWirelessConnectionSupport2") as Storyboard;
+            _wiFiDirectEnabledStoryboard = FindResource("OnClickWiFiDirectConnectionSupport1") as Storyboard;
+            _wiFiDirectDisabledStoryboard = FindResource("OnClickWiFiDirectConnectionSupport2") as Storyboard;
+            _bluetoothEnabledStoryboard = FindResource("OnClickBluetoothConnectionSupport1") as Storyboard;
+            _bluetoothDisabledStoryboard = FindResource("OnClickBluetoothConnectionSupport2") as Storyboard;
 
             // The view model is kept in a static field, so the latest constructed view replaces it
             // and InvokeOnclickRefresh always targets that instance.
@@ -77,27 +77,27 @@ namespace PCConfigUtilityView.UserControls
         {
             //----------------Wired Network----------------------
             if (_generalSettingsViewModel.WiredNetworkEnabled)
-                _wiredEnabled1.Begin();
+                _wiredEnabledStoryboard.Begin();
             else
-                _wiredEnabled2.Begin();
+                _wiredDisabledStoryboard.Begin();
 
             //----------------Wireless Network----------------------
             if (_generalSettingsViewModel.WirelessNetworkEnabled)
-                _wirelessEnabled1.Begin();
+                _wirelessEnabledStoryboard.Begin();
             else
-                _wirelessEnabled2.Begin();
+                _wirelessDisabledStoryboard.Begin();
 
             //----------------Wifi Network----------------------
             if (_generalSettingsViewModel.WiFiDirectNetworkEnabled)
-                _wiFiDirectEnabled1.Begin();
+                _wiFiDirectEnabledStoryboard.Begin();
             else
-                _wiFiDirectEnabled2.Begin();
+                _wiFiDirectDisabledStoryboard.Begin();
 
             //----------------Bluetooth Network----------------------
             if (_generalSettingsViewModel.BluetoothNetworkEnabled)
-                _bluetoothEnabled1.Begin();
+                _bluetoothEnabledStoryboard.Begin();
             else
-                _bluetoothEnabled2.Begin();
+                _bluetoothDisabledStoryboard.Begin();
         }
 
         /// <summary>
@@ -118,8 +118,7 @@ namespace PCConfigUtilityView.UserControls
             // The flag is cleared before the dialog opens so a value left over from an earlier
             // upgrade cannot trigger a refresh.
             ConfigUtilityRootViewModel.FirmwareUpgradationDone = false;
-            var firmwareObj = new FirmwareUpgrade();
-            firmwareObj.ShowDialog();
+            new FirmwareUpgrade().ShowDialog();
 
             //Check if Firmware upgradation done for Refresh
             if (ConfigUtilityRootViewModel.FirmwareUpgradationDone)

@@ -59,8 +59,7 @@ namespace PCConfigUtilityView.UserControls
 
         public void RaiseIPAdressChangedEvent()
         {
-            var newEventArgs = new RoutedEventArgs(IPAddressEvent);
-            RaiseEvent(newEventArgs);
+            RaiseEvent(new RoutedEventArgs(IPAddressEvent));
         }
 
         #endregion Routed Event Raiser
@@ -132,7 +131,7 @@ namespace PCConfigUtilityView.UserControls
             textBox.Text = val;
         }
 
-        private void ShiftFocusToRight(TextBox tbControl, string sender)
+        private void ShiftFocusToRight(TextBox tbControl, string trigger)
         {
             // Moves right only when the caret is at the end of the text, so arrow keys inside an
             // octet move the caret normally.
@@ -144,19 +143,19 @@ namespace PCConfigUtilityView.UserControls
                     txtIPAdd2.CaretIndex = 0;
                     // With the arrow key ("Cursor") the next box keeps its text unselected;
                     // automatic advance selects it so typing replaces it.
-                    if (sender == "Cursor") return;
+                    if (trigger == "Cursor") return;
                     txtIPAdd2.SelectAll();
                     break;
                 case "txtIPAdd2":
                     txtIPAdd3.Focus();
                     txtIPAdd3.CaretIndex = 0;
-                    if (sender == "Cursor") return;
+                    if (trigger == "Cursor") return;
                     txtIPAdd3.SelectAll();
                     break;
                 case "txtIPAdd3":
                     txtIPAdd4.Focus();
                     txtIPAdd4.CaretIndex = 0;
-                    if (sender == "Cursor") return;
+                    if (trigger == "Cursor") return;
                     txtIPAdd4.SelectAll();
                     break;
             }

@@ -154,7 +154,7 @@ namespace PCConfigUtilityView.UserControls
             // Convert.ToInt16 maps a null value to 0, so this runs before the null check without
             // throwing. The value is read as a status code, a privacy code or a signal level,
             // depending on the parameter.
-            Int16 rssi = System.Convert.ToInt16(value);
+            Int16 numericValue = System.Convert.ToInt16(value);
             if (value != null)
             {
                 switch (parameter.ToString())
@@ -162,7 +162,7 @@ namespace PCConfigUtilityView.UserControls
                     // Code 1 means ticked and 2 means the selected lock. Any other code shows no
                     // image.
                     case "Status":
-                        switch (rssi)
+                        switch (numericValue)
                         {
                             case 1:
                                 return new BitmapImage(new Uri("pack://application:,,,/Images/icon_tick.png"));
@@ -174,7 +174,7 @@ namespace PCConfigUtilityView.UserControls
                     // Code 1 shows the plain lock and 2 the selected lock. Any other code shows no
                     // image.
                     case "Privacy":
-                        switch (rssi)
+                        switch (numericValue)
                         {
                             case 1:
                                 return new BitmapImage(new Uri("pack://application:,,,/Images/icon_lock.png"));
@@ -188,23 +188,23 @@ namespace PCConfigUtilityView.UserControls
                         // 4, -60 bar 3, -70 bar 2 and -80 bar 1. Positive values use the same
                         // thresholds with the sign flipped and pick the "_selected" icons, so 60
                         // gives "signal 3_selected".
-                        if(rssi>=-55 && rssi< 0)
+                        if(numericValue>=-55 && numericValue< 0)
                             return new BitmapImage(new Uri("pack://application:,,,/Images/icon_signal 4.png"));
-                        if(rssi< -55 && rssi >= -65)
+                        if(numericValue< -55 && numericValue >= -65)
                             return new BitmapImage(new Uri("pack://application:,,,/Images/icon_signal 3.png"));  
-                        if(rssi< -65 && rssi >= -75)
+                        if(numericValue< -65 && numericValue >= -75)
                             return new BitmapImage(new Uri("pack://application:,,,/Images/icon_signal 2.png"));
-                        if(rssi< -75)
+                        if(numericValue< -75)
                             return new BitmapImage(new Uri("pack://application:,,,/Images/icon_signal 1.png"));
                         // Zero fails every negative range and reaches this branch, so 0 shows the
                         // selected four-bar icon.
-                        if (rssi <= 55)
+                        if (numericValue <= 55)
                             return new BitmapImage(new Uri("pack://application:,,,/Images/icon_signal 4_selected.png"));
-                        if (rssi > 55 && rssi <= 65)
+                        if (numericValue > 55 && numericValue <= 65)
                             return new BitmapImage(new Uri("pack://application:,,,/Images/icon_signal 3_selected.png"));
-                        if (rssi > 65 && rssi <= 75)
+                        if (numericValue > 65 && numericValue <= 75)
                             return new BitmapImage(new Uri("pack://application:,,,/Images/icon_signal 2_selected.png"));
-                        if (rssi > 75)
+                        if (numericValue > 75)
                             return new BitmapImage(new Uri("pack://application:,,,/Images/icon_signal 1_selected.png"));
                         break;
                 }

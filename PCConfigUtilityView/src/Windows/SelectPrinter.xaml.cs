@@ -7,6 +7,7 @@ using PCConfigUtilityView.Resources;
 using System.Globalization;
 
 using PCConfigUtilityViewModel;
+using BNCModel.Utilities;
 
 namespace PCConfigUtilityView.Windows
 {
@@ -42,7 +43,7 @@ namespace PCConfigUtilityView.Windows
                 _culture = AppResource.Culture;
                 // The needToClose argument is true, so every button on this dialog shuts the
                 // application down before it returns.
-                GARNOTIXMessageBox.ShowGARNOTIXMessage(AppResource.ResourceManager.GetString("Message_USBConnectionLost",
+                GARNOTIXMessageBox.ShowGARNOTIXMessage(AppResource.ResourceManager.GetString(Constants.MessageUSBConnectionLost,
                                                       _culture),
                                              ImageType.Alert, ButtonsType.OK, true, null);
                 // Returns without closing this window; the caller still gets a SelectPrinter
