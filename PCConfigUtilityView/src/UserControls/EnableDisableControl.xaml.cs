@@ -18,7 +18,7 @@ namespace PCConfigUtilityView.UserControls
        public static readonly DependencyProperty IsMediaEnabledProperty;
 
        //Routed Event
-       public static readonly RoutedEvent EnablingEvent;
+       public static readonly RoutedEvent EnabledOrDisabledEvent;
 
         #region Constructor
 
@@ -26,7 +26,7 @@ namespace PCConfigUtilityView.UserControls
         static EnableDisableControl()
         {
             // Register the routed event
-            EnablingEvent = EventManager.RegisterRoutedEvent(
+            EnabledOrDisabledEvent = EventManager.RegisterRoutedEvent(
                 "EnabledOrDisabled", RoutingStrategy.Bubble,
                 typeof(RoutedEventHandler), typeof(EnableDisableControl));
 
@@ -75,8 +75,8 @@ namespace PCConfigUtilityView.UserControls
         // Provide CLR accessors for the event
         public event RoutedEventHandler EnabledOrDisabled
         {
-            add { AddHandler(EnablingEvent, value); }
-            remove { RemoveHandler(EnablingEvent, value); }
+            add { AddHandler(EnabledOrDisabledEvent, value); }
+            remove { RemoveHandler(EnabledOrDisabledEvent, value); }
         }
 
         #endregion Event Handler
@@ -99,7 +99,7 @@ namespace PCConfigUtilityView.UserControls
         {
             // The event bubbles, so a parent can handle toggles from many controls with one
             // handler and tell them apart by OriginalSource.
-            RaiseEvent(new RoutedEventArgs(EnablingEvent));
+            RaiseEvent(new RoutedEventArgs(EnabledOrDisabledEvent));
         }
 
         #endregion Public Method

@@ -28,12 +28,12 @@ namespace PCConfigUtilityView.UserControls
 
         #region Routed Events
 
-        public static readonly RoutedEvent IPAddressEvent;
+        public static readonly RoutedEvent IPAdressChangedEvent;
 
         public event RoutedEventHandler IPAdressChanged
         {
-            add { AddHandler(IPAddressEvent, value); }
-            remove { RemoveHandler(IPAddressEvent, value); }
+            add { AddHandler(IPAdressChangedEvent, value); }
+            remove { RemoveHandler(IPAdressChangedEvent, value); }
         }
 
         #endregion Routed Events
@@ -49,7 +49,7 @@ namespace PCConfigUtilityView.UserControls
 
             // Bubbling routed event, so a parent element can handle IPAdressChanged without a
             // direct reference to this control.
-            IPAddressEvent = EventManager.RegisterRoutedEvent("IPAdressChanged", RoutingStrategy.Bubble, routedEventHandlerType, ownerControlType);
+            IPAdressChangedEvent = EventManager.RegisterRoutedEvent("IPAdressChanged", RoutingStrategy.Bubble, routedEventHandlerType, ownerControlType);
             IPAdressValueProperty = DependencyProperty.Register("IPAdressValue", typeof(string), ownerControlType, propertyMetadata);
         }
 
@@ -59,7 +59,7 @@ namespace PCConfigUtilityView.UserControls
 
         public void RaiseIPAdressChangedEvent()
         {
-            RaiseEvent(new RoutedEventArgs(IPAddressEvent));
+            RaiseEvent(new RoutedEventArgs(IPAdressChangedEvent));
         }
 
         #endregion Routed Event Raiser
