@@ -87,9 +87,9 @@ namespace PCConfigUtilityViewModel
         private bool _wifiTabEnabled;
 
         /// <summary>
-        ///     The _is running for first time
+        ///     The _restore connected network
         /// </summary>
-        private bool _isRunningForFirstTime;
+        private bool _restoreConnectedNetwork;
 
         private bool _enterpriseNWRBEnabled;
 
@@ -229,9 +229,9 @@ namespace PCConfigUtilityViewModel
         private string _enterprisePassword;
 
         /// <summary>
-        ///     The _enterprise private key password password
+        ///     The _enterprise private key password
         /// </summary>
-        private string _enterprisePrivateKeyPasswordPassword;
+        private string _enterprisePrivateKeyPassword;
 
         /// <summary>
         ///     The _connected SSID
@@ -778,10 +778,10 @@ namespace PCConfigUtilityViewModel
         /// <value>The enterprise private key password password.</value>
         public string EnterprisePrivateKeyPassword
         {
-            get { return _enterprisePrivateKeyPasswordPassword; }
+            get { return _enterprisePrivateKeyPassword; }
             set
             {
-                _enterprisePrivateKeyPasswordPassword = value;
+                _enterprisePrivateKeyPassword = value;
                 NotifyPropertyChanged("EnterprisePrivateKeyPasswordPassword");
                 ValidationForPersonalNetworkData();
                 // As with the user name, an empty value keeps the provider's stored key password.
@@ -1202,41 +1202,40 @@ namespace PCConfigUtilityViewModel
             // one, and stops early on cancellation or failure.
             try
             {
-                var objWorker = (BackgroundWorker)sender;
+                var worker = (BackgroundWorker)sender;
 
-                var obj = (ProgressProcessModel)e.Argument;
+                var progressModel = (ProgressProcessModel)e.Argument;
 
-                var counter = 0;
+                var lastStep = 0;
                 // The model is enumerated as a sequence of step numbers. The last step reached
                 // becomes the worker result.
-                foreach (var i in (IEnumerable<int>)obj)
+                foreach (var i in progressModel)
                 {
                     // Cancellation, a provider error, or one of the two failure statuses below all
                     // stop the loop with the step reached as the result. e.Cancel marks the run as
                     // cancelled.
-                    if (objWorker.CancellationPending)
+                    if (worker.CancellationPending)
                     {
                         e.Cancel = true;
-                        counter = i;
-                        e.Result = counter;
+                        lastStep = i;
+                        e.Result = lastStep;
                         break;
                     }
 
                     if (BNCDataProvider.IsErrorOccured)
                     {
                         e.Cancel = true;
-                        counter = i;
-                        e.Result = counter;
+                        lastStep = i;
+                        e.Result = lastStep;
                         break;
                     }
 
-                    if (objWorker.WorkerReportsProgress)
+                    if (worker.WorkerReportsProgress)
                     {
                         // The float casts keep the division from truncating to 0. Example: step 3
                         // of 12 reports 25 percent.
-                        var progressPercentage = (int)(((float)i / (float)obj.ProgressValue) * 100);
-                        var userstate = string.Format(Constants.InProgressOf, i, obj.ProgressValue);
-                        objWorker.ReportProgress(progressPercentage, userstate);
+                        var progressPercentage = (int)(((float)i / (float)progressModel.ProgressValue) * 100);
+                        worker.ReportProgress(progressPercentage, string.Format(Constants.InProgressOf, i, progressModel.ProgressValue));
 
                         // CurrentStatus is static, so this reads the status the workflow sets, not
                         // the ProgressProcessModel field. These statuses are checked only when the
@@ -1244,38 +1243,38 @@ namespace PCConfigUtilityViewModel
                         if (ProgressProcessModel.CurrentStatus == "Unable_To_Establish_Connection")
                         {
                             e.Cancel = true;
-                            counter = i;
-                            e.Result = counter;
+                            lastStep = i;
+                            e.Result = lastStep;
                             break;
                         }
 
                         if (ProgressProcessModel.CurrentStatus == "Enterprise_Passkey_Failure")
                         {
                             e.Cancel = true;
-                            counter = i;
-                            e.Result = counter;
+                            lastStep = i;
+                            e.Result = lastStep;
                             break;
                         }
 
                         // Reaching ProgressValue ends the run even if the sequence yields more
                         // steps.
-                        if (i == obj.ProgressValue)
+                        if (i == progressModel.ProgressValue)
                         {
-                            counter = i;
-                            e.Result = counter;
+                            lastStep = i;
+                            e.Result = lastStep;
                             break;
                         }
                     }
-                    counter = i;
+                    lastStep = i;
                 }
-                e.Result = counter;
+                e.Result = lastStep;
             }
-            catch (Exception comException)
+            catch (Exception ex)
             {
                 // Any exception is logged and flagged as an error, as the completed handler
                 // decides from BNCDataProvider.IsErrorOccured alone.
                 BNCDataProvider.IsErrorOccured = true;
-                BNCLog.WriteErrorLog(comException);
+                BNCLog.WriteErrorLog(ex);
             }
         }
 
@@ -1303,13 +1302,13 @@ namespace PCConfigUtilityViewModel
                 {
                     // Set so that ParseScannedDataAndDisplay moves and marks the connected network
                     // again after each scan.
-                    _isRunningForFirstTime = true;
+                    _restoreConnectedNetwork = true;
                     ParseScannedDataAndDisplay();
                 }
             }
-            catch (Exception comException)
+            catch (Exception ex)
             {
-                BNCLog.WriteErrorLog(comException);
+                BNCLog.WriteErrorLog(ex);
             }
         }
 
@@ -1372,7 +1371,7 @@ namespace PCConfigUtilityViewModel
         {
             Mouse.OverrideCursor = Cursors.Arrow;
             // Set so the rescan display below moves and marks the connected network again.
-            _isRunningForFirstTime = true;
+            _restoreConnectedNetwork = true;
             if (!BNCDataProvider.IsErrorOccured)
             {
                 _configUtilityRootViewModel.ShowMessageBox(Constants.MessageConnectionSuccess, ImageType.Success, ButtonsType.OK, false, null, null);
@@ -1396,7 +1395,7 @@ namespace PCConfigUtilityViewModel
         private void LoadAllControlsInDefaultMode()
         {
             // Firmware below 1.48 leaves the enterprise option disabled.
-            EnterpriseNWRBEnabled = !(BNCDataProvider.FirmwareVersion < 1.48);
+            EnterpriseNWRBEnabled = !(BNCDataProvider.FirmwareVersion < Constants.FWVersion1Point48);
             GrdPersonalNetworkVisibility = Visibility.Collapsed;
             GrdEnterpriseNetworkVisibility = Visibility.Collapsed;
             GrdOtherNetworkVisibility = Visibility.Collapsed;
@@ -1444,9 +1443,9 @@ namespace PCConfigUtilityViewModel
                 ProgressProcessModel = BNCModelInitialization.BncDataProvider.ProgressProcessModel;
                 
             }
-            catch (Exception comException)
+            catch (Exception ex)
             {
-                BNCLog.WriteErrorLog(comException);
+                BNCLog.WriteErrorLog(ex);
             }
         }
 
@@ -1475,37 +1474,37 @@ namespace PCConfigUtilityViewModel
                         // gives "pem". A path with no dot yields the whole path, since LastIndexOf
                         // returns -1.
                         var fileType = BNCDataProvider.EntprCertificateAuthority.Substring(BNCDataProvider.EntprCertificateAuthority.LastIndexOf('.') + 1);
-                        var fileDetail1 = new ArrayList()
+                        var fileDetail = new ArrayList()
                         {
                             1,
                             fileType,
                             BNCDataProvider.EntprCertificateAuthority.ToString(CultureInfo.InvariantCulture)
                         };
-                        BNCDataProvider.EnterPriseFileDetails.Add(fileDetail1);
+                        BNCDataProvider.EnterPriseFileDetails.Add(fileDetail);
                     }
 
                     if (!string.IsNullOrEmpty(BNCDataProvider.EntprClientCertification))
                     {
                         var fileType = BNCDataProvider.EntprClientCertification.Substring(BNCDataProvider.EntprClientCertification.LastIndexOf('.') + 1);
-                        var fileDetail2 = new ArrayList()
+                        var fileDetail = new ArrayList()
                         {
                             2,
                             fileType,
                             BNCDataProvider.EntprClientCertification.ToString(CultureInfo.InvariantCulture)
                         };
-                        BNCDataProvider.EnterPriseFileDetails.Add(fileDetail2);
+                        BNCDataProvider.EnterPriseFileDetails.Add(fileDetail);
                     }
 
                     if (!string.IsNullOrEmpty(BNCDataProvider.EntprClientPrivateKey))
                     {
                         var fileType = BNCDataProvider.EntprClientPrivateKey.Substring(BNCDataProvider.EntprClientPrivateKey.LastIndexOf('.') + 1);
-                        var fileDetail3 = new ArrayList()
+                        var fileDetail = new ArrayList()
                         {
                             3,
                             fileType,
                             BNCDataProvider.EntprClientPrivateKey.ToString(CultureInfo.InvariantCulture)
                         };
-                        BNCDataProvider.EnterPriseFileDetails.Add(fileDetail3);
+                        BNCDataProvider.EnterPriseFileDetails.Add(fileDetail);
                     }
                 }
             }
@@ -1555,9 +1554,9 @@ namespace PCConfigUtilityViewModel
                     WiFiTabEnabled = false;
                 }
             }
-            catch (Exception comException)
+            catch (Exception ex)
             {
-                BNCLog.WriteErrorLog(comException);
+                BNCLog.WriteErrorLog(ex);
             }
         }
 
@@ -1689,30 +1688,30 @@ namespace PCConfigUtilityViewModel
                 OtherEnable = true;
                 if (BNCDataProvider.WiFiScanList != null)
                 {
-                    foreach (Dictionary<string, string> ssid in BNCDataProvider.WiFiScanList)
+                    foreach (Dictionary<string, string> scanEntry in BNCDataProvider.WiFiScanList)
                     {
-                        short isPrivacyConvertible;
-                        var array = new ArrayList();
-                        var privacy = ssid["Privacy"];
+                        short parsedPrivacy;
+                        var rowValues = new ArrayList();
+                        var privacy = scanEntry["Privacy"];
                         // A privacy value that does not parse as a short is shown as 0.
-                        if (short.TryParse(privacy, out isPrivacyConvertible))
+                        if (short.TryParse(privacy, out parsedPrivacy))
                         {
-                            array.Add(privacy);
+                            rowValues.Add(privacy);
                         }
                         else
                         {
-                            array.Add(0);
+                            rowValues.Add(0);
                         }
-                        array.Add(ssid["SSID"]);
-                        array.Add(ssid["RSSI"]);
+                        rowValues.Add(scanEntry["SSID"]);
+                        rowValues.Add(scanEntry["RSSI"]);
 
-                        GridData.Add(new NetworkScanListDetails(array[0], array[1], array[2]));
+                        GridData.Add(new NetworkScanListDetails(rowValues[0], rowValues[1], rowValues[2]));
                     }
-                    if (_isRunningForFirstTime)
+                    if (_restoreConnectedNetwork)
                     {
                         // This is reset before the recursive call at the end of this block.
                         // Otherwise the nested call would enter this block again and never return.
-                        _isRunningForFirstTime = false;
+                        _restoreConnectedNetwork = false;
                         _connectedSSID = BNCDataProvider.ConnectedSSIDList != null && BNCDataProvider.ConnectedSSIDList.Count != 0
                                              ? BNCDataProvider.ConnectedSSIDList["SSID"]
                                              : string.Empty;
@@ -1730,10 +1729,10 @@ namespace PCConfigUtilityViewModel
                                     // The entry is captured before sorting. The sort builds a new
                                     // ArrayList holding the same dictionary objects, so IndexOf
                                     // finds this entry again by reference in the reordered list.
-                                    var obj = BNCDataProvider.WiFiScanList[_connectedIndex];
+                                    var connectedEntry = BNCDataProvider.WiFiScanList[_connectedIndex];
                                     SortSSIDAccordingToTheSignalStrength();
-                                    var newList = new ArrayList { BNCDataProvider.WiFiScanList[BNCDataProvider.WiFiScanList.IndexOf(obj)] };
-                                    BNCDataProvider.WiFiScanList.RemoveAt(BNCDataProvider.WiFiScanList.IndexOf(obj));
+                                    var newList = new ArrayList { BNCDataProvider.WiFiScanList[BNCDataProvider.WiFiScanList.IndexOf(connectedEntry)] };
+                                    BNCDataProvider.WiFiScanList.RemoveAt(BNCDataProvider.WiFiScanList.IndexOf(connectedEntry));
 
                                     for (var i = 0; i <= BNCDataProvider.WiFiScanList.Count - 1; i++)
                                     {
@@ -1757,9 +1756,9 @@ namespace PCConfigUtilityViewModel
                     HighlightConnectedSSID();
                 }
             }
-            catch (Exception comException)
+            catch (Exception ex)
             {
-                BNCLog.WriteErrorLog(comException);
+                BNCLog.WriteErrorLog(ex);
             }
         }
 
@@ -1778,9 +1777,9 @@ namespace PCConfigUtilityViewModel
                     item => item,
                     item => (int)Convert.ToInt16(item["RSSI"])).OrderByDescending(x => x.Value).ToDictionary(k => k.Key, v => v.Value).Keys);
             }
-            catch (Exception comException)
+            catch (Exception ex)
             {
-                BNCLog.WriteErrorLog(comException);
+                BNCLog.WriteErrorLog(ex);
             }
         }
 
@@ -1812,30 +1811,30 @@ namespace PCConfigUtilityViewModel
         /// </summary>
         private void RegainDataofConnectedFields()
         {
-            string authTypeBOX;
+            string authenticationType;
             // Keys are matched exactly as written here. A missing key leaves the out value null,
             // which is passed on to the view as is.
-            BNCDataProvider.ConnectedSSIDList.TryGetValue("AuthenticaitonType", out authTypeBOX);
-            string pwd1BOX;
-            BNCDataProvider.ConnectedSSIDList.TryGetValue("PassKey", out pwd1BOX);
-            string pwd2BOX;
-            BNCDataProvider.ConnectedSSIDList.TryGetValue("Password", out pwd2BOX);
-            string pwd3BOX;
-            BNCDataProvider.ConnectedSSIDList.TryGetValue("Private_Key_Password", out pwd3BOX); 
+            BNCDataProvider.ConnectedSSIDList.TryGetValue("AuthenticaitonType", out authenticationType);
+            string passkey;
+            BNCDataProvider.ConnectedSSIDList.TryGetValue("PassKey", out passkey);
+            string password;
+            BNCDataProvider.ConnectedSSIDList.TryGetValue("Password", out password);
+            string privateKeyPassword;
+            BNCDataProvider.ConnectedSSIDList.TryGetValue("Private_Key_Password", out privateKeyPassword); 
 
             // An empty authentication type is treated as a personal network and the view gets the
             // passkey. Otherwise the enterprise password is handed over and the enterprise fields
             // are restored.
-            if (string.IsNullOrEmpty(authTypeBOX))
+            if (string.IsNullOrEmpty(authenticationType))
             {
-                RegainPassword(authTypeBOX, pwd1BOX, pwd3BOX);
+                RegainPassword(authenticationType, passkey, privateKeyPassword);
             }
             else
             {
                 // Set before the password and user name because this setter calls
                 // MakeAllFieldsClear, which would wipe anything restored earlier.
                 EnterpriseAuthenticationTypeSelected = BNCDataProvider.ConnectedSSIDList["AuthenticaitonType"];
-                RegainPassword(authTypeBOX, pwd2BOX, pwd3BOX);
+                RegainPassword(authenticationType, password, privateKeyPassword);
                 EnterpriseUserName = BNCDataProvider.ConnectedSSIDList["UserName"];
                 EnterpriseSecurityTypeSelected = BNCDataProvider.ConnectedSSIDList["NetworkAutehnticationType"];
             }
@@ -2054,9 +2053,9 @@ namespace PCConfigUtilityViewModel
             // Example: with Identity and Password required, a filled user name and an empty
             // password leave Connect off.
             var connect = false;
-            foreach (var validate in controls)
+            foreach (var control in controls)
             {
-                switch (validate)
+                switch (control)
                 {
                     case "Identity":
                         connect = !string.IsNullOrEmpty(EnterpriseUserName);
