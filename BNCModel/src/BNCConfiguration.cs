@@ -205,9 +205,9 @@ namespace BNCModel
                 do
                 {
                     DateTime now = DateTime.Now;
-                    // This paces polls so each read starts no earlier than the schedule in nextReadTime. nextReadTime
-                    // advances by delayTime seconds per pass. With delayTime 5, reads happen at
-                    // about 0, 5, 10 seconds from the start.
+                    // This paces polls so each read starts no earlier than the schedule in
+                    // nextReadTime, which advances by delayTime seconds per pass. With delayTime
+                    // 5, reads happen at about 0, 5, 10 seconds from the start.
                     if (now < nextReadTime)
                     {
                         Thread.Sleep(nextReadTime - now);
